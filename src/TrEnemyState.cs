@@ -1,0 +1,29 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+
+
+namespace DalneTix
+{
+    /// <summary>
+    /// Enemy behaviour states. Bullets skip any enemy in Die.
+    /// </summary>
+    enum TrEnemyState
+    {
+        Walk,
+        BeforeStand,
+        Stand,
+        BeginWalk,
+        GetHurt,
+        RotToTarget,
+        Shoot,
+        RotToNextPoint,
+        BorderWalk,
+        Die,
+        RunToTarget
+    }
+}
