@@ -213,7 +213,7 @@ namespace DalneTix
             }
             if (isPreMAlpha)
             {
-                AlphaMake();
+                AlphaPreMake(ref Texture);
                 IsPreMultipled = true;
             }
 
@@ -226,7 +226,9 @@ namespace DalneTix
 
         /// <summary>
         /// GPU premultiply in two passes, as in SplitAnim; the blend states are built once and
-        /// shared. The old texture is replaced but not disposed.
+        /// shared. Not used by LoadTexture2D: the target is cleared to black and the colour pass
+        /// multiplies by that destination, so every picture came out black; AlphaPreMake gives
+        /// the premultiplied picture.
         /// </summary>
         private void AlphaMake()
         {

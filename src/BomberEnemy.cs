@@ -52,6 +52,79 @@ namespace DalneTix
         public bool IsShieldOn;
         public Vector2 FirstPoint;
 
+        public BomberEnemy(int typ, Vector2 origP, Vector2 firstP, int sRad, Player playr, List<Vector2> mPoints, Vector2 pthOffset, Color color)
+            : base(Config.BomberGenWalkAnims_6x4, Config.Bomber_Anim_Layer, origP, Vector2.Zero, 0f, Config.Bomber_Normal_Speed, Config.Bomber_Health[ScreenOptions.Difficulty], color, AnimPlayMode.Loop)
+        {
+            Type = typ;
+            OrigPoint = origP;
+            FirstPoint = firstP;
+            searchRad = sRad;
+            targetPlayer = playr;
+            AbleTargeting = true;
+            rand = new Random();
+            // Grenade launch offsets in pixels from the frame's top-left, one per 15-degree heading
+            // sector as built in Update; the grenade leaves at Position plus this minus the origin.
+            rotBomber = new Vector2[]
+            {
+                new Vector2(4,28),
+                new Vector2(6,21),
+                new Vector2(10,15),
+                new Vector2(15,10),
+                new Vector2(21,6),
+                new Vector2(28,4),
+                new Vector2(36,4),
+                new Vector2(43,6),
+                new Vector2(49,10),
+                new Vector2(54,15),
+                new Vector2(58,21),
+                new Vector2(60,28),
+                new Vector2(60,36),
+                new Vector2(58,43),
+                new Vector2(54,49),
+                new Vector2(49,54),
+                new Vector2(43,58),
+                new Vector2(36,60),
+                new Vector2(28,60),
+                new Vector2(21,58),
+                new Vector2(15,54),
+                new Vector2(10,49),
+                new Vector2(6,43),
+                new Vector2(4,36),
+            };
+
+            CenterOffset = Config.Bomber_Center_Offset;
+            bomberBase = new Sprite2D(Config.BomberBase_anim, 0, origP, Vector2.Zero, 0f, 0f, Health, new Color(192, 192, 192, 192));
+            bomberBase.UpdateAble = false;
+            bomberBase.StopAnim(0);
+            bodyAnim = new Sprite2D(Config.BomberGenStrikeAnims_6x4, 0, origP, Vector2.Zero, 0f, 0f, Health, color);
+            bodyAnim.StopAnim(0);
+            bomberShield = new Sprite2D(Config.BomberShield_anim, 0, origP, Vector2.Zero, 0f, 0f, Health, color, AnimPlayMode.Loop);
+
+            // The shield body is an octagon round the shield frame's centre, parked off the level
+            // until a hit raises the shield.
+            shdPoints = new List<Vector2>();
+            for (int i = 0; i < 8; i++)
+                shdPoints.Add(bomberShield.Animation.Origin + new Vector2((float)Math.Cos(i * MathHelper.PiOver4), (float)Math.Sin(i * MathHelper.PiOver4)) * Config.Bomber_Body_Radius);
+            shieldPhysic = new PhysicObject(Config.Transparent_1x1, 0, shdPoints, new Vector2(-1000, -1000), false, false, Color.White);
+
+            movePoints = new List<Vector2>();
+            for (int i = 0; i < mPoints.Count; i++)
+                movePoints.Add(mPoints[i] + pthOffset);
+
+            // Walks to the first path point, then on along the path from Stand.
+            posOrig = Position;
+            posNext = movePoints[0];
+            Vector2 dirVect = posNext - posOrig;
+            steps = (int)(dirVect.Length() / Config.Bomber_Normal_Speed);
+            if (steps == 0) steps = 1;
+            spriteRot = MathHelper.WrapAngle((float)Math.Atan2(dirVect.Y, dirVect.X));
+            BomberState = TrEnemyState.Walk;
+
+            // Health points per base-sprite frame, as the knifer's.
+            healthDiv = Config.Bomber_Health[ScreenOptions.Difficulty] / Config.BomberBase_anim.NumTiles;
+            BomberEnemies.Add(this);
+        }
+
         public override void Update(GameTime gameTime)
         {
             AnimationUpdate(gameTime);

@@ -545,6 +545,61 @@ namespace DalneTix
 		public static Animation2D BomberGenDieAnims_6x4;
 
 		/// <summary>
+		/// Sector widths for the trooper's facing: pi / 12 (15 degrees) and pi / 24.
+		/// </summary>
+		public static float Trooper_pi_Div_12;
+		public static float Trooper_pi_Div_24;
+
+		/// <summary>
+		/// Trigger kinds as the level files number them. Bomber and WalkBomber stay last: triggers
+		/// numbered below Bomber remove themselves once done.
+		/// </summary>
+		public enum Trigger_Type
+		{
+			Exit,
+			BronzeAccu,
+			InfundirectAttack,
+			CollectableItem,
+			HiddenBornPoint,
+			Bomber,
+			WalkBomber
+		}
+
+		public enum TriggerCtrl_type
+		{
+			AnimCtrl,
+			PhysicCtrl
+		}
+
+		/// <summary>
+		/// HUD item codes a trigger asks for or gives: 110 is one accu, 120 the first bronze key of
+		/// the stacked strip, 130 and 140 the two single items. AllEnemiesDead is no HUD item.
+		/// </summary>
+		public enum GameKey_Types
+		{
+			AllEnemiesDead = -1,
+			BronzeAccu = 110,
+			BronzeKey_1 = 120,
+			SilverKey = 130,
+			GoldenKey = 140
+		}
+
+		/// <summary>
+		/// Slots of Weapon.BombNum.
+		/// </summary>
+		public enum BombType
+		{
+			Grenade = 0,
+			AntiTank = 1,
+			RemoteBomb = 2
+		}
+
+		public enum EnemyDamageType
+		{
+			Expolsive = 3
+		}
+
+		/// <summary>
 		/// Empty on purpose. Calling it forces the static constructor to run at a chosen point
 		/// instead of on the first field access.
 		/// </summary>
@@ -900,6 +955,8 @@ namespace DalneTix
 			TrooperBase_anim = new Animation2D( @"trooper_base_01", 4, 5, 1 );
 			Trooper_Anim_Layer = 21;
 			Trooper_Normal_Speed = 1.3f;
+			Trooper_pi_Div_12 = MathHelper.Pi / 12;
+			Trooper_pi_Div_24 = MathHelper.Pi / 24;
 			Trooper_Health = new int[3] { 70, 120, 145 };
 			Trooper_Born_Interval = 300;
 			Trooper_Body_Radius = 18;

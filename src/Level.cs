@@ -311,16 +311,16 @@ namespace DalneTix
                                     (float)BornPHelpers[i].FirstY), (int)BornPHelpers[i].MaxTrooper, (int)BornPHelpers[i].AliveTrooper,
                                     (int)BornPHelpers[i].OutInterval, target);
                             for (int j = 0; j < BornPHelpers[i].LocalPaths.Count; j++)
-                                tBornPoint.AddPath((WalkPath)BornPHelpers[i].LocalPaths[j], (int)BornPHelpers[i].LocalIndex[j]);
+                                tBornPoint.AddPath(BornPHelpers[i].LocalPaths[j], (int)BornPHelpers[i].LocalIndex[j]);
                             //Update Trigger
                             for (int j = 0; j < Trigger.Triggers.Count; j++)
                                 for (int k = 0; k < Trigger.Triggers[j].BornPHelper.Count; k++)
                                     if (Trigger.Triggers[j].BornPHelper[k] == (int)i)
                                     {
                                         Trigger.Triggers[j].TrigBPoints.Add(tBornPoint);
-                                        // A trigger of type ParseBornP holds its born point paused
+                                        // A trigger of type HiddenBornPoint holds its born point paused
                                         // until it fires.
-                                        if (Trigger.Triggers[j].TrigType == (int)TriggerType.ParseBornP)
+                                        if (Trigger.Triggers[j].TrigType == (int)Config.Trigger_Type.HiddenBornPoint)
                                             tBornPoint.SetUpdateAble(false);
                                     }
                         }
@@ -337,7 +337,7 @@ namespace DalneTix
                                 if (Trigger.Triggers[j].BornPHelper[k] == (int)i)
                                 {
                                     Trigger.Triggers[j].TrigBPoints.Add(kBornPoint);
-                                    if (Trigger.Triggers[j].TrigType == (int)TriggerType.ParseBornP)
+                                    if (Trigger.Triggers[j].TrigType == (int)Config.Trigger_Type.HiddenBornPoint)
                                         kBornPoint.SetUpdateAble(false);
                                 }
                         break;
@@ -348,7 +348,7 @@ namespace DalneTix
                                 (float)BornPHelpers[i].FirstY), (int)BornPHelpers[i].KeyMoment, (int)BornPHelpers[i].MaxTrooper, (int)BornPHelpers[i].AliveTrooper,
                                 (int)BornPHelpers[i].OutInterval, target);
                         for (int j = 0; j < BornPHelpers[i].LocalPaths.Count; j++)
-                            cBornPoint.AddPath((WalkPath)BornPHelpers[i].LocalPaths[j], (int)BornPHelpers[i].LocalIndex[j]);
+                            cBornPoint.AddPath(BornPHelpers[i].LocalPaths[j], (int)BornPHelpers[i].LocalIndex[j]);
                         //Update Trigger
                         for (int j = 0; j < Trigger.Triggers.Count; j++)
                             for (int k = 0; k < Trigger.Triggers[j].BornPHelper.Count; k++)
@@ -356,9 +356,9 @@ namespace DalneTix
                                 {
                                     Trigger.Triggers[j].TrigBPoints.Add(cBornPoint);
                                     // Chopper points also start paused when their trigger is of
-                                    // type FlyKChopper.
-                                    if (Trigger.Triggers[j].TrigType == (int)TriggerType.ParseBornP ||
-                                        Trigger.Triggers[j].TrigType == (int)TriggerType.FlyKChopper)
+                                    // type Bomber.
+                                    if (Trigger.Triggers[j].TrigType == (int)Config.Trigger_Type.HiddenBornPoint ||
+                                        Trigger.Triggers[j].TrigType == (int)Config.Trigger_Type.Bomber)
                                         cBornPoint.SetUpdateAble(false);
                                 }
                         break;

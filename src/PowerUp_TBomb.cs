@@ -25,12 +25,12 @@ namespace DalneTix
                 if (!(player.BodyMode == PlayerBodyMode.Die))
                 {
                     Vector2 realPosition = this.Position - player.Position;
-                    if (realPosition.Length() < this.BaseRadius + player.MainRadius && player.PlayerWeapon.BombNum[(int)Bomb.RemoteBomb] < Config.Remote_Bomb_Max_amount)
+                    if (realPosition.Length() < this.BaseRadius + player.MainRadius && player.PlayerWeapon.BombNum[(int)Config.BombType.RemoteBomb] < Config.Remote_Bomb_Max_amount)
                     {
-                        player.PlayerWeapon.BombNum[(int)Bomb.RemoteBomb] += tBombAmount;
+                        player.PlayerWeapon.BombNum[(int)Config.BombType.RemoteBomb] += tBombAmount;
                         // The count is clamped to the maximum after adding, so picking one up near
                         // the limit wastes the rest.
-                        if (player.PlayerWeapon.BombNum[(int)Bomb.RemoteBomb] > Config.Remote_Bomb_Max_amount) player.PlayerWeapon.BombNum[(int)Bomb.RemoteBomb] = Config.Remote_Bomb_Max_amount;
+                        if (player.PlayerWeapon.BombNum[(int)Config.BombType.RemoteBomb] > Config.Remote_Bomb_Max_amount) player.PlayerWeapon.BombNum[(int)Config.BombType.RemoteBomb] = Config.Remote_Bomb_Max_amount;
                         DrawPowerUps.Remove(this);
                         this.Dead = true;
                         GameSounds.Play_PowerUp();

@@ -178,7 +178,7 @@ namespace DalneTix
                             bikas = false;
                             break;
                         }
-                        else if (Player.Players[i].MainMode == MainPlayerMode.Prone && Player.Players[i].BodyMode == PlayerBodyMode.Normal
+                        else if (Player.Players[i].MainMode == MainPlayerMode.Prone && Player.Players[i].BodyMode == PlayerBodyMode.Stand
                             && dist >= Config.Mine_Begin_Range - 2 && dist <= Config.Mine_DisArm_Range)
                         {
 

@@ -655,12 +655,12 @@ namespace DalneTix
             {
                 switch (TrigBPoints[i].Type)
                 {
-                    case (int)Config.BornPType.TrooperBornPoint:
+                    case (int)BornPointNames.BoomChopter:
                         // The cast throws if a point's Type does not match its runtime class.
                         TrooperBornPoint.AllBornPoint.Remove((TrooperBornPoint)TrigBPoints[i]);
                         break;
 
-                    case (int)Config.BornPType.KniferBornPoint:
+                    case (int)BornPointNames.Kniferchopper:
                         KniferBornPoint.KniferBPoints.Remove((KniferBornPoint)TrigBPoints[i]);
                         break;
 
