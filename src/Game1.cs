@@ -334,6 +334,7 @@ namespace DalneTix
                     if (!startUpdate) // Controlls Update Thread
                     {
                         updateThread = new Thread(new ThreadStart(UpdateProcess));
+                        updateThread.IsBackground = true;
                         startUpdate = true;
 
                         updateThread.Start();
@@ -573,8 +574,8 @@ namespace DalneTix
                 
                 ScreenPlay.Input(this, GPlayer);
 
-                // Escape ends the loop after finishing this pass, so one last frame is still
-                // published.
+                // Escape ends the loop after this pass; the pass no longer waits for Draw to take
+                // its frame, since only the play screen's Draw takes it.
                 if (MainGameState == GameState.EscapeScreen) runThread = false;            
 
         // Targetting
@@ -632,10 +633,9 @@ namespace DalneTix
                 // Updates sprites in front
                 List<RenderUnit> tmpRenderLayer04 = RenderUnit.CreateRenderList(Sprite2D.DrawSpriteFront);
                 
-                // Check if a render has done
-                
+                // Waits for Draw to take the last frame, only while the play screen is drawn
                 int time = 0;
-                while (ScreenPlay.RenderQueue1 != null) time++;
+                while (ScreenPlay.RenderQueue1 != null && MainGameState == GameState.PlayScreen) time++;
                 Sprite2D.Counter = time;
 
                 // Layers, offsets and the queue are published together, with the queue assigned
@@ -660,7 +660,7 @@ namespace DalneTix
 
                 }
 
-            } while (runThread);
+            } while (runThread && MainGameState == GameState.PlayScreen);
         }
 
 /*===================================================================

@@ -213,8 +213,9 @@ namespace DalneTix
             // reset animation of selected index
             if (ind != optionsIndex) Config.Win_Options_Text_Counter[optionsIndex] = 1;
 
-            // set music and sfx volume
-            if (optionsIndex != 4) SetSounds();
+            // set music and sfx volume; once the window closes the music follows the volume kept
+            if (!IsOptions) MediaPlayer.Volume = GameSounds.VolSound / 100f;
+            else if (optionsIndex != 4) SetSounds();
         }
 
         /// <summary>

@@ -107,6 +107,17 @@ namespace DalneTix.Tests
         }
 
         /// <summary>
+        /// Pushes a stick axis and lets it go, each for several frames.
+        /// </summary>
+        public static IEnumerable<int> Push(int axis, short value, int frames = 4)
+        {
+            Axis(axis, value);
+            yield return frames;
+            Axis(axis, 0);
+            yield return 4;
+        }
+
+        /// <summary>
         /// Waits one frame at a time until the condition holds, checking it at most max frames.
         /// </summary>
         public static IEnumerable<int> Until(Func<bool> condition, int max, string what)
