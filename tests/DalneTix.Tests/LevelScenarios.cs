@@ -57,6 +57,19 @@ namespace DalneTix.Tests
             Check(Me.Position == new Vector2(1750, 250), "the player ends at the move point, not " + Me.Position);
         }
 
+        /// <summary>
+        /// Past 1900 s the time part stays at 100, and from four deaths on the multiplier at 1.
+        /// </summary>
+        public static IEnumerable<int> PointsFloor()
+        {
+            foreach (int w in ToLevel()) yield return w;
+            TheGame.GTimer[0] = 40;
+            Me.Lives = 6;
+            foreach (int w in FinishLevel1()) yield return w;
+            Check(Profile.LevelPoints == 50 + 100, "points are the exit's 50 plus the floor of 100 x 1, not " + Profile.LevelPoints);
+            Check(Profile.LevelRank == 4, "that result ranks 4");
+        }
+
         public static IEnumerable<int> SummaryRetry()
         {
             foreach (int w in ToLevel()) yield return w;

@@ -20,6 +20,12 @@ namespace DalneTix.Tests
         }
 
         [Fact]
+        public void LevelPointsHaveAFloorAndAMinimumMultiplier()
+        {
+            Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.PointsFloor)));
+        }
+
+        [Fact]
         public void SummaryRetryStartsTheLevelAfresh()
         {
             Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.SummaryRetry)));

@@ -143,7 +143,7 @@ namespace DalneTix.Tests
         /// </summary>
         public static IEnumerable<int> MenuQuitYes()
         {
-            foreach (int w in ToMenu()) yield return w;
+            if (State != GameState.LevelScreen) foreach (int w in ToMenu()) yield return w;
             foreach (int w in OpenQuit()) yield return w;
             foreach (int w in Tap(Left)) yield return w;
             Button(A, true);
