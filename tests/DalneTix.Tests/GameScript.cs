@@ -79,6 +79,9 @@ namespace DalneTix.Tests
         {
             device = SDL_JoystickAttachVirtual(1, 6, 15, 0);
             pad = SDL_JoystickOpen(device);
+            // A trigger's axis runs from -32768 (released) to 32767 (pulled).
+            Axis(LT, short.MinValue);
+            Axis(RT, short.MinValue);
         }
 
         public static void Detach()
@@ -113,7 +116,7 @@ namespace DalneTix.Tests
         {
             Axis(axis, value);
             yield return frames;
-            Axis(axis, 0);
+            Axis(axis, axis >= LT ? short.MinValue : (short)0);
             yield return 4;
         }
 
