@@ -32,7 +32,7 @@ namespace Microsoft.Xna.Framework.Storage
 
         public static IAsyncResult BeginShowSelector(PlayerIndex player, AsyncCallback callback, object state)
         {
-            string data = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            string data = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify);
             return new CompletedResult(new StorageDevice { root = Path.Combine(data, "DalneTix") }, callback, state);
         }
 
