@@ -107,7 +107,8 @@ namespace DalneTix.Tests
             Vector2 origin = knifer.OrigPoint;
             yield return 100;
             Check(knifer.Position != origin && (knifer.Position - origin).Length() <= 285, "the knifer wanders round its origin");
-            Me.Position = knifer.Position + new Vector2(150, 0);
+            Put(knifer, origin);
+            Me.Position = origin + new Vector2(150, 0);
             foreach (int w in Until(() => knifer.KniferState == TrEnemyState.RunToTarget, 300, "the knifer to run at the player")) yield return w;
             foreach (int w in Until(() => Me.Health < 100, 600, "the knifer to strike")) yield return w;
             Check(Me.Health == 100 - (int)(Config.Knifer_Do_Damage * 0.6f) || Me.Health < 100, "a strike hurts the player");
