@@ -92,8 +92,6 @@ namespace DalneTix.Tests
             device = -1;
         }
 
-        public static bool Attached { get { return device >= 0; } }
-
         public static void Button(int button, bool down) { SDL_JoystickSetVirtualButton(pad, button, (byte)(down ? 1 : 0)); }
         public static void Axis(int axis, short value) { SDL_JoystickSetVirtualAxis(pad, axis, value); }
 
@@ -138,8 +136,6 @@ namespace DalneTix.Tests
                 Console.WriteLine("FAIL: " + what);
             }
         }
-
-        public static void Log(string what) { Console.WriteLine(what); }
 
         /// <summary>
         /// Runs a scenario in a process of its own and returns its output; fails the test when

@@ -38,8 +38,6 @@ namespace DalneTix.Tests
             Check(dead(), "the enemy dies under fire");
         }
 
-        static int Points(Func<bool> taken, int from) { return taken() ? Profile.LevelPoints - from : -1; }
-
         public static IEnumerable<int> Pickups()
         {
             foreach (int w in ToLevel()) yield return w;
