@@ -132,9 +132,9 @@ namespace DalneTix
             bomberShield.AnimationUpdate(gameTime);
 
             // Buckets the heading into 24 steps of 15 degrees (0.2618 rad); WrapAngle keeps
-            // spriteRot in [-pi, pi], so the +12 shift maps it to 0..24, e.g. -pi gives 0 and 0
-            // gives 12. Exactly +pi gives 24, which would fall past a 24-entry rotBomber.
-            rotIndex = (int)Math.Floor(spriteRot / 0.261799388f) + 12;
+            // spriteRot in [-pi, pi], so the +12 shift maps it to 0..23, e.g. -pi gives 0 and 0
+            // gives 12. Exactly +pi is the same heading as -pi and wraps to 0.
+            rotIndex = ((int)Math.Floor(spriteRot / 0.261799388f) + 12) % 24;
             LastPosition = Position;
 
             StateHandle();

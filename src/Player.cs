@@ -145,8 +145,9 @@ namespace DalneTix
             {
                 if (!IsControllPlayer) Rotation = endRotation;
                 // Splits rotation into 15-degree sectors offset by 6. A rotation of 0 gives 6, and
-                // -90 degrees gives 0. The draw methods then turn this index into a frame column.
-                index = (int)Math.Floor((Rotation) / MathHelper.ToRadians(15)) + 6;
+                // -90 degrees gives 0; 270 degrees is the same heading, so it wraps to 0 as well.
+                // The draw methods then turn this index into a frame column.
+                index = ((int)Math.Floor((Rotation) / MathHelper.ToRadians(15)) + 6) % 24;
                 PlayerWeapon.BaseRot = Rotation;
             }
             if (BodyMode != PlayerBodyMode.Die)

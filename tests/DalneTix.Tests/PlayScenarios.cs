@@ -145,6 +145,29 @@ namespace DalneTix.Tests
             Axis(RightX, 0);
         }
 
+        /// <summary>
+        /// Straight left is heading 0 as well as 24: the pistol, the carbine and a mine use it.
+        /// </summary>
+        public static IEnumerable<int> AimStraightLeft()
+        {
+            foreach (int w in ToLevel()) yield return w;
+            Weapon gun = Me.PlayerWeapon;
+            Axis(RightX, short.MinValue);
+            yield return 5;
+            Check(Me.index == 0, "straight left takes heading 0, not " + Me.index);
+            foreach (int w in Push(RT, 32767, 30)) yield return w;
+            Check(gun.MagCounter[1] == 11, "the pistol fires to the left");
+            foreach (int w in Tap(Y)) yield return w;
+            foreach (int w in Push(RT, 32767, 30)) yield return w;
+            Check(gun.MagCounter[2] < 28, "the carbine fires to the left");
+            foreach (int w in Tap(X)) yield return w;
+            foreach (int w in Push(LT, 32767)) yield return w;
+            Check(Mine.Mines.Count == 2, "a mine is planted facing left");
+            yield return 30;
+            Axis(RightX, 0);
+            Check(State == GameState.PlayScreen, "the game goes on");
+        }
+
         public static IEnumerable<int> Explosives()
         {
             foreach (int w in ToLevel()) yield return w;

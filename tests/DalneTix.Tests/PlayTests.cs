@@ -26,6 +26,12 @@ namespace DalneTix.Tests
         }
 
         [Fact]
+        public void StraightLeftFiresAndPlants()
+        {
+            Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.AimStraightLeft)));
+        }
+
+        [Fact]
         public void GrenadeMineAndRemoteBomb()
         {
             Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.Explosives)));

@@ -161,6 +161,23 @@ namespace DalneTix.Tests
             foreach (int w in Until(() => State == GameState.Summary, 100, "the WalkBomber exit to end the level")) yield return w;
         }
     
+        public static IEnumerable<int> BomberThrowsLeft()
+        {
+            foreach (int w in ToLevel()) yield return w;
+            BomberEnemy bomber = BomberEnemy.BomberEnemies[0];
+            Put(bomber, new Vector2(900, 500));
+            for (int i = 0; i < 300 && !Sprite2D.SpriteAll.Exists(s => s is Grenade); i++)
+            {
+                // Level with him on his left: his heading is exactly pi.
+                Me.Position = bomber.Position - new Vector2(200, 0);
+                Me.Health = 100;
+                yield return 0;
+            }
+            Check(Sprite2D.SpriteAll.Exists(s => s is Grenade), "the bomber throws to his left");
+            yield return 30;
+            Check(State == GameState.PlayScreen, "the game goes on");
+        }
+    
         static Trigger TriggerOf(Config.Trigger_Type type)
         {
             return Trigger.Triggers.Find(t => t.TrigType == (int)type);

@@ -32,6 +32,12 @@ namespace DalneTix.Tests
         }
 
         [Fact]
+        public void TheBomberThrowsToHisLeft()
+        {
+            Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.BomberThrowsLeft)));
+        }
+
+        [Fact]
         public void BornPointsSendEnemiesWithinTheirLimits()
         {
             Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.BornPoints)));
