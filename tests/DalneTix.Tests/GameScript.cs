@@ -99,10 +99,10 @@ namespace DalneTix.Tests
         /// Presses and releases a button, each held for several frames so that the game's
         /// press-edge checks see it.
         /// </summary>
-        public static IEnumerable<int> Tap(int button)
+        public static IEnumerable<int> Tap(int button, int frames = 4)
         {
             Button(button, true);
-            yield return 4;
+            yield return frames;
             Button(button, false);
             yield return 4;
         }

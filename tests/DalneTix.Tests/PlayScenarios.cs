@@ -7,14 +7,6 @@ namespace DalneTix.Tests
 {
     static partial class Scenarios
     {
-        static IEnumerable<int> Hold(int button, int frames)
-        {
-            Button(button, true);
-            yield return frames;
-            Button(button, false);
-            yield return 4;
-        }
-
         /// <summary>
         /// Moves an enemy of the level to a place, off its path, for a test of what reaches it.
         /// </summary>
@@ -37,7 +29,7 @@ namespace DalneTix.Tests
             p0 = Me.Position;
             foreach (int w in Push(LeftX, 16000, 40)) yield return w;
             Check(Me.Position == p0, "a stick inside the 0.5 dead zone does not move the player");
-            foreach (int w in Hold(Up, 40)) yield return w;
+            foreach (int w in Tap(Up, 40)) yield return w;
             Check(Me.Position.Y < p0.Y - 40 && Me.Position.X == p0.X, "the D-pad walks the player up");
             // The wall at 640..768 x 1280..1408 stops a player walking right into it.
             Me.Position = new Vector2(560, 1330);
