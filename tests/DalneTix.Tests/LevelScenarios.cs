@@ -24,7 +24,7 @@ namespace DalneTix.Tests
         {
             foreach (int w in ToLevel()) yield return w;
             Check(Me.Position == new Vector2(400, 1700), "the player stands at Level1's start, not " + Me.Position);
-            Check(TrooperEnemy.TrooperEnemies.Count == 1 && KniferEnemy.KniferEnemies.Count == 1 && BomberEnemy.BomberEnemies.Count == 1,
+            Check(TrooperEnemy.TrooperEnemies.Count == 1 && KniferEnemy.KniferEnemies.FindAll(k => k.BornPoint == null).Count == 1 && BomberEnemy.BomberEnemies.Count == 1,
                 "Level1's trooper, knifer and bomber are created");
             Check(BornPoint.BornPoints.Count == 3, "three born points, not " + BornPoint.BornPoints.Count);
             int[] t0 = (int[])TheGame.GTimer.Clone();

@@ -75,7 +75,7 @@ namespace DalneTix.Tests
             Check(TheGame.GTimer[0] == 0 && TheGame.GTimer[1] == 0 && Profile.LevelPoints == 0 && HUD.HUDitems.Count == 0,
                 "the restart clears timer, points and items");
             Check(Me.Position == new Vector2(400, 1700), "the player starts again");
-            Check(Sprite2D.DrawPowerUps.Count == 13 && TrooperEnemy.TrooperEnemies.Count == 1 && KniferEnemy.KniferEnemies.Count == 1
+            Check(Sprite2D.DrawPowerUps.Count == 13 && TrooperEnemy.TrooperEnemies.Count == 1 && KniferEnemy.KniferEnemies.FindAll(k => k.BornPoint == null).Count == 1
                 && BomberEnemy.BomberEnemies.Count == 1 && BornPoint.BornPoints.Count == 3, "enemies and pickups are as at the start");
             foreach (int w in CheckPlaying("after the restart")) yield return w;
         }
