@@ -128,22 +128,22 @@ namespace DalneTix
             int tWidth = fromRender.Texture.Width / 6;
             int tHeight = fromRender.Texture.Height / 6;
 
-            // First pass: DestinationColor times source plus destination over black writes RGB
-            // times A and A squared.
+            // First pass: source colour times its alpha plus the black destination writes RGB
+            // times A.
             BlendState clr = new BlendState();
             clr.ColorWriteChannels = ColorWriteChannels.All;
             clr.AlphaDestinationBlend = Blend.One;
             clr.ColorDestinationBlend = Blend.One;
             clr.AlphaSourceBlend = Blend.DestinationColor;
-            clr.ColorSourceBlend = Blend.DestinationColor;
+            clr.ColorSourceBlend = Blend.SourceAlpha;
 
-            // Second pass writes only alpha, adding the source alpha so the target holds
-            // premultiplied color with the correct alpha.
+            // Second pass writes only alpha, putting the source alpha in place of the clear's, so
+            // the target holds premultiplied color with the correct alpha.
             BlendState alpha = new BlendState();
             alpha.ColorWriteChannels = ColorWriteChannels.Alpha;
-            alpha.AlphaDestinationBlend = Blend.One;
+            alpha.AlphaDestinationBlend = Blend.Zero;
             alpha.ColorDestinationBlend = Blend.One;
-            alpha.AlphaSourceBlend = Blend.Zero;
+            alpha.AlphaSourceBlend = Blend.One;
             alpha.ColorSourceBlend = Blend.Zero;
 
             SpriteBatch batch = new SpriteBatch(Device);
@@ -183,6 +183,7 @@ namespace DalneTix
             batch.Dispose();
             Device.SetRenderTarget(null);
 
+            fromRender.Texture.Dispose();
             Animations.Remove(fromRender);
             fromRender = null;
 
@@ -226,9 +227,8 @@ namespace DalneTix
 
         /// <summary>
         /// GPU premultiply in two passes, as in SplitAnim; the blend states are built once and
-        /// shared. Not used by LoadTexture2D: the target is cleared to black and the colour pass
-        /// multiplies by that destination, so every picture came out black; AlphaPreMake gives
-        /// the premultiplied picture.
+        /// shared, and the old texture is disposed. Not used by LoadTexture2D, which also runs off
+        /// the main thread; AlphaPreMake gives the same picture on the CPU.
         /// </summary>
         private void AlphaMake()
         {
@@ -243,7 +243,7 @@ namespace DalneTix
                 blendColor.AlphaDestinationBlend = Blend.One;
                 blendColor.ColorDestinationBlend = Blend.One;
                 blendColor.AlphaSourceBlend = Blend.DestinationColor;
-                blendColor.ColorSourceBlend = Blend.DestinationColor;
+                blendColor.ColorSourceBlend = Blend.SourceAlpha;
             }
 
             SpriteBatch batch = new SpriteBatch(Device);
@@ -255,9 +255,9 @@ namespace DalneTix
             {
                 blendAlpha = new BlendState();
                 blendAlpha.ColorWriteChannels = ColorWriteChannels.Alpha;
-                blendAlpha.AlphaDestinationBlend = Blend.One;
+                blendAlpha.AlphaDestinationBlend = Blend.Zero;
                 blendAlpha.ColorDestinationBlend = Blend.One;
-                blendAlpha.AlphaSourceBlend = Blend.Zero;
+                blendAlpha.AlphaSourceBlend = Blend.One;
                 blendAlpha.ColorSourceBlend = Blend.Zero;
             }
 
@@ -268,6 +268,7 @@ namespace DalneTix
             batch.Dispose();
             Device.SetRenderTarget(null);
 
+            Texture.Dispose();
             Texture = target;
         }
     }

@@ -33,10 +33,9 @@ namespace DalneTix
             {
                 for (int x = start_x; x < limit_x; ++x)
                 {
-                    // The layer index uses Tile_NumY as the row stride, so rows only line up with
-                    // columns when the map has as many rows as columns. A value of -1 marks an
-                    // empty cell.
-                    int num = Alayer[(y * Config.Tile_NumY) + x];
+                    // The layer index uses Tile_NumX, the row length, as the row stride. A value
+                    // of -1 marks an empty cell.
+                    int num = Alayer[(y * Config.Tile_NumX) + x];
                     if (num > -1)
                         spriteBatch.Draw(Tiles[num].Texture, new Vector2(DrawOffset.X + (x * Config.Tile_ResX), DrawOffset.Y + (y * Config.Tile_ResY)), Color.White);
                 }
@@ -60,7 +59,7 @@ namespace DalneTix
             {
                 for (int x = start_x; x < limit_x; ++x)
                 {
-                    int num = Alayer[(y * Config.Tile_NumY) + x];
+                    int num = Alayer[(y * Config.Tile_NumX) + x];
                     if (num > -1)
                         toRender.Add(new RenderUnit(Tiles[num].Texture,
                                    new Vector2(Sprite2D.Offset.X + (x * Config.Tile_ResX), Sprite2D.Offset.Y + (y * Config.Tile_ResY)),

@@ -113,8 +113,8 @@ namespace DalneTix
         private void MakeMovePoints()
         {
             movePoints.Clear();
-            // Paths with a single point are ignored, leaving movePoints empty.
-            if (Level.Paths[pathIndex[movePthIndex]].PathPoints.Count > 1)
+            // A path with a single point gives one point, where the chopter hovers.
+            if (Level.Paths[pathIndex[movePthIndex]].PathPoints.Count > 0)
             {
                 for (int i = 0; i < Level.Paths[pathIndex[movePthIndex]].PathPoints.Count; i++)
                 {

@@ -27,6 +27,8 @@ namespace DalneTix
 
         public override void Update(GameTime gameTime)
         {
+            base.Update(gameTime);
+
             for (int i = 0; i< Player.Players.Count; i++)
             {
                 if (Player.Players[i].BodyMode != PlayerBodyMode.Die)

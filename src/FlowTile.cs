@@ -65,8 +65,8 @@ namespace DalneTix
             {
                 // Only a whole pixel of accumulated motion shifts the texture; the fraction stays
                 // in actualX, so with incX 0.25 a shift happens every fourth update. incY is
-                // accumulated but never moves the pixels.
-                ShiftBitmapX();
+                // accumulated but never moves the pixels. A negative incX shifts the other way.
+                ShiftBitmapX(actualX < 0);
                 // Subtracting or adding one instead of zeroing keeps the fractional remainder, so
                 // slow speeds do not drift.
                 if (actualX >= 1)
@@ -84,14 +84,16 @@ namespace DalneTix
 
         /// <summary>
         /// Moves the pixel buffer forward by one full row (TileWidth pixels), wrapping the last row
-        /// to the top, and writes both the plain and the alpha-masked copy.
+        /// to the top, or back, wrapping the first row to the bottom, and writes both the plain
+        /// and the alpha-masked copy.
         /// </summary>
-        static void ShiftBitmapX()
+        static void ShiftBitmapX(bool back)
         {
             Color[] tmpPixCol = new Color[TextNormal.TileWidth * TextNormal.TileHeight];
             Color[] tmpPixTo = new Color[TextNormal.TileWidth * TextNormal.TileHeight];
-            // Index where the last row starts; with a 32x32 tile, 1024 - 32 = 992.
-            int a_limit = OrigPixData.Length - TextNormal.TileWidth;
+            // Index where the rows moved to the top start; forward, the last row, with a 32x32
+            // tile 1024 - 32 = 992; back, the second row, 32.
+            int a_limit = back ? TextNormal.TileWidth : OrigPixData.Length - TextNormal.TileWidth;
             int i = a_limit;
             while (i < OrigPixData.Length)
             {
@@ -106,7 +108,7 @@ namespace DalneTix
             i = 0;
             while (i < a_limit)
             {
-                int j = TextNormal.TileWidth + i;
+                int j = OrigPixData.Length - a_limit + i;
                 tmpPixCol[j] = OrigPixData[i];
                 tmpPixTo[j] = OrigPixData[i] * AlphaMask[j];
                 tmpPixTo[j].A = (byte)(AlphaMask[j] * 255);
@@ -132,7 +134,7 @@ namespace DalneTix
             for (i = 0; i < a_limit; ++i)
             {
                 for (int j = 0; j < TextNormal.TileWidth; ++j)
-                    alphaMask[i * TextNormal.TileHeight + j] = (float)i / (float)TextNormal.TileHeight;
+                    alphaMask[i * TextNormal.TileWidth + j] = (float)i / (float)a_limit;
             }
             if (TextNormal.Texture.Height >= 64)
             {
@@ -140,7 +142,7 @@ namespace DalneTix
                 while (i < TextNormal.TileHeight)
                 {
                     for (int j = 0; j < TextNormal.TileWidth; ++j)
-                        alphaMask[i * TextNormal.TileHeight + j] = 1.0f;
+                        alphaMask[i * TextNormal.TileWidth + j] = 1.0f;
                     ++i;
                 }
             }

@@ -260,9 +260,10 @@ namespace DalneTix
 
                             Vector2 dirV = posNext - posOrig;
                             stepCounter = 0;
-                            // Unlike the other step counts, this one is not raised to 1, so a
-                            // zero-length leg leaves steps at 0.
+                            // Raised to 1 like the other step counts, so a leg shorter than one
+                            // step never divides by zero.
                             steps = (int)(dirV.Length() / Config.Trooper_Normal_Speed);
+                            if (steps == 0) steps = 1;
 
                             nextSpriteRot = MathHelper.WrapAngle((float)Math.Atan2(dirV.Y, dirV.X));
                             isBorderWalk = false;

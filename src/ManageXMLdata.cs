@@ -79,7 +79,7 @@ namespace DalneTix
                                 case "TileNum":
                                     reader.MoveToNextAttribute();
                                     // The first attribute sets Tile_NumY and the second sets
-                                    // Tile_NumX. Row below reads Tile_NumY values.
+                                    // Tile_NumX. Row below reads Tile_NumX values.
                                     Config.Tile_NumY = int.Parse(reader.Value);
                                     reader.MoveToNextAttribute();
                                     Config.Tile_NumX = int.Parse(reader.Value);
@@ -107,8 +107,8 @@ namespace DalneTix
                                     tileAux.Clear();
                                     break;
                                 case "Row":
-                                    // Each Row holds exactly Tile_NumY values as attributes.
-                                    for (int i = 0; i < Config.Tile_NumY; i++)
+                                    // Each Row holds exactly Tile_NumX values as attributes.
+                                    for (int i = 0; i < Config.Tile_NumX; i++)
                                     {
                                         reader.MoveToNextAttribute();
                                         tileAux.Add(int.Parse(reader.Value));

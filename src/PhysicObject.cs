@@ -190,7 +190,9 @@ namespace DalneTix
             float maxX = Math.Max(pointA.X, pointB.X);
             float maxY = Math.Max(pointA.Y, pointB.Y);
 
-            if (ContainCheckRectangle(new Vector2(minX, minY), new Vector2(maxX, maxY), posMinBound, posMaxBound))
+            // The box is grown by one unit, so a level or upright segment, whose box has no area,
+            // is still tested.
+            if (ContainCheckRectangle(new Vector2(minX - 1, minY - 1), new Vector2(maxX + 1, maxY + 1), posMinBound, posMaxBound))
             {
                 for (int i = 0; i < lines.Count; i++)
                 {
@@ -215,7 +217,8 @@ namespace DalneTix
                     }
                 }
 
-                if (isNoLineColls) for (int i = 0; i < points.Count; i++) if (CheckPointCollision(sprite, points[i], out sprite.Position)) { break; }
+                Vector2 pointer;
+                if (isNoLineColls) for (int i = 0; i < points.Count; i++) if (CheckPointCollision(sprite, points[i], out pointer)) { sprite.Position = pointer; break; }
             }
         }
 
@@ -428,19 +431,20 @@ namespace DalneTix
                 int i1;
                 Vector2 crossPoint = Vector2.Zero;
 
-                // First moves two radii back from the wall. The crossing of that move with the
-                // outline then gives the point on the outline.
-                sprite.Position = interPoint - line.NormVector() * sprite.BaseRadius * 2 - sprite.CenterOffset;
+                // First takes the point two radii back from the wall. The crossing of that move
+                // with the outline then gives the point on the outline.
+                Vector2 backPoint = interPoint - line.NormVector() * sprite.BaseRadius * 2 - sprite.CenterOffset;
                 for (i1 = 0; i1 < outLines.Count; i1++)
                 {
-                    if (CheckLineIntersection(true, interPoint, sprite.Position,
+                    if (CheckLineIntersection(true, interPoint, backPoint,
                         outLines[i1].PointA + Position - Animation.Origin, outLines[i1].PointB + Position - Animation.Origin, out crossPoint))
                     {
-                        // If no outline edge is crossed, i1 equals outLines.Count and crossPoint
-                        // stays zero.
                         break;
                     }
                 }
+                // If no outline edge is crossed there is no point to stand on, and the trooper
+                // stays where it is.
+                if (i1 == outLines.Count) return false;
                 sprite.Position = crossPoint;
                 sprite.BorderIndex = i1;
                 float angle1 = MathHelper.WrapAngle((float)Math.Atan2(sprite.Direction.Y, sprite.Direction.X) -
@@ -600,13 +604,14 @@ namespace DalneTix
             {
                 int next = -1;
                 int prev = 0;
+                Vector2 nextCross = Vector2.Zero;
                 for (int j = 1; j < outLines.Count; j++)
                 {
                     prev = i1 - j;
                     if (prev < 0) prev += outLines.Count;
-                    // crossPoint is overwritten on every test, so after the scan it holds the last
-                    // computed point. That is not always the crossing of the edge stored in next.
-                    if (CheckLineIntersectionNotEnds(true, outLines[i1].PointA, outLines[i1].PointB, outLines[prev].PointA, outLines[prev].PointB, out crossPoint)) next = prev;
+                    // crossPoint is overwritten on every test, so the crossing of the edge stored
+                    // in next is kept in nextCross.
+                    if (CheckLineIntersectionNotEnds(true, outLines[i1].PointA, outLines[i1].PointB, outLines[prev].PointA, outLines[prev].PointB, out crossPoint)) { next = prev; nextCross = crossPoint; }
                 }
                 if (next != -1)
                 {
@@ -614,8 +619,8 @@ namespace DalneTix
                     // The index moves to the edge just after next, which now sits where the
                     // removed run began, so the scan goes on from there.
                     i1 = next + 1;
-                    outLines[i1].PointA = new Vector2(crossPoint.X, crossPoint.Y);
-                    outLines[next].PointB = new Vector2(crossPoint.X, crossPoint.Y);
+                    outLines[i1].PointA = new Vector2(nextCross.X, nextCross.Y);
+                    outLines[next].PointB = new Vector2(nextCross.X, nextCross.Y);
                 }
             }
 
@@ -756,8 +761,9 @@ namespace DalneTix
                 {
                     for (int j = 0; j < localPhysics[i].lines.Count; j++)
                         if (localPhysics[i].CheckLineCollision(sprite, localPhysics[i].lines[j], true)) return true;
+                    Vector2 pointer;
                     for (int j = 0; j < localPhysics[i].points.Count; j++)
-                        if (localPhysics[i].CheckPointCollision(sprite, localPhysics[i].points[j], out sprite.Position)) return true;
+                        if (localPhysics[i].CheckPointCollision(sprite, localPhysics[i].points[j], out pointer)) { sprite.Position = pointer; return true; }
                 }
             }
             return false;

@@ -320,6 +320,9 @@ namespace DalneTix
                             {
                                 BodyMode = PlayerBodyMode.Stand;
                                 if (PlayerWeapon.CurrentWeapon == 0) PlayerWeapon.CurrentWeapon = PlayerWeapon.PreKnifeWeapon;                               
+                                // A hit cuts off a shot or strike, so the next one starts anew.
+                                PlayerWeapon.KnifeAttack = false;
+                                ShootStart = false;
                             }
                             break;
                         case PlayerBodyMode.ChangeMag:  
@@ -580,6 +583,8 @@ namespace DalneTix
                                 StopAnim(0);
                                 ProneStart = true;
                                 BodyMode = PlayerBodyMode.Stand;
+                                PlayerWeapon.KnifeAttack = false;
+                                ShootStart = false;
                             }
                             break;
                         case PlayerBodyMode.Die:
@@ -615,7 +620,8 @@ namespace DalneTix
         
         public void TakeDamage(float amount)
         {
-            if (IsControllPlayer)
+            // A player already dying takes no more damage, so one death is counted once.
+            if (IsControllPlayer && BodyMode != PlayerBodyMode.Die)
             {
                 if (Game1.controllIndex == 1 && !isVibration)
                 {
@@ -733,9 +739,9 @@ namespace DalneTix
                     spriteBatch.Draw(Shadow.Texture, ScreenPos + Config.Shadow_Offset,
                         FrameBounds(0), Config.Shadow_Color, Rotation, Animation.Origin, Scale,
                         SpriteEffects.None, 0f);
-                // Shifts the sector index by 27 and wraps it at 36. This must match the frame
-                // layout of the 36-frame sheets; DrawToRenderList wraps at 24 instead.
-                int fb = (index + 27) % 36;
+                // Uses an offset of 18 and wraps at 24, as DrawToRenderList does, to match the
+                // 24 frame columns of the 6x4 sheets.
+                int fb = (index + 18) % 24;
                 spriteBatch.Draw(Animation.Texture, ScreenPos, FrameBounds(fb), Color, Rotation,
                       Animation.Origin, Scale, SpriteEffects.None, 0f);
                 if (MainMode == MainPlayerMode.Walk && BodyMode != PlayerBodyMode.Die)
@@ -750,8 +756,7 @@ namespace DalneTix
                 playerBase.DrawToRenderList(toRender);
             if (Visible)
             {
-                // Uses an offset of 18 and wraps at 24, so the frame chosen here differs from Draw
-                // for the same index.
+                // Uses an offset of 18 and wraps at 24, as Draw does.
                 int fb = (index+18)%24;
                 toRender.Add(new RenderUnit(Animation.Texture, ScreenPos, FrameBounds(fb), Animation.Origin, Rotation, Scale, Color, true));
                 if (MainMode == MainPlayerMode.Walk && BodyMode != PlayerBodyMode.Die)

@@ -105,8 +105,8 @@ namespace DalneTix
 
         private Sprite2D disArmBar1;
         /// <summary>
-        /// Shared so only one mine at a time shows disarm progress. Any player who is not disarming
-        /// clears it, which resets the progress even of another player's disarm.
+        /// Shared so only one mine at a time shows disarm progress. Of the players near a mine,
+        /// only the one disarming it clears it, when he stops.
         /// </summary>
         public static Mine DisArmingMine = null;
 
@@ -115,6 +115,8 @@ namespace DalneTix
         private bool plantMine = true;
 
         private int counterDisArm1, counterDisarm2;
+        // The player whose disarm the counters hold; another player does not reset them.
+        private Player disArmer;
         
         public Mine(Animation2D animation, int layer, Vector2 position, Vector2 direction, float rotation, float speed, int health, Color color, AnimPlayMode mode) :
             base(animation, layer, position, direction, rotation, speed, health, color, mode)
@@ -192,6 +194,7 @@ namespace DalneTix
                                 (DisArmingMine == null || DisArmingMine == this))
                             {
                                 DisArmingMine = this;
+                                disArmer = Player.Players[i];
                                                              
                                 ++counterDisArm1;
                                 // Two stages. The bar appears after Interval1 frames, and the mine
@@ -232,7 +235,7 @@ namespace DalneTix
 
                                 
                             }
-                            else
+                            else if (disArmer == null || disArmer == Player.Players[i])
                             {
                                 DisArmingMine = null;
 
@@ -247,7 +250,7 @@ namespace DalneTix
                                 }
                             }
                         }
-                        else
+                        else if (disArmer == null || disArmer == Player.Players[i])
                         {
                             DisArmingMine = null;
                             
@@ -310,6 +313,16 @@ namespace DalneTix
             DrawSpriteFront.Add(newExplosion);
 
             GameSounds.Play_ExplodeBomb(); // explode sound
+
+            // A disarm in progress ends with the mine, and its bar goes too.
+            if (disArmBar1 != null)
+            {
+                disArmBar1.StartAnim(0, 0, 0, AnimPlayMode.OnceAndKill);
+                DrawSpriteOver.Remove(disArmBar1);
+                disArmBar1 = null;
+            }
+            if (DisArmingMine == this)
+                DisArmingMine = null;
 
             //hurt enemies            
             for (int i = 0; i < TrooperEnemy.TrooperEnemies.Count; i++)

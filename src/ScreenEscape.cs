@@ -113,9 +113,10 @@ namespace DalneTix
                             }
                     }
 
-                    // A is checked outside the else, so it is read even in a frame where B or
-                    // Start resumed; the selection then runs too.
-                    if (currGame.lastGamePad.Buttons.A == ButtonState.Released &&
+                    // A is checked outside the else, so it is read only while still paused; in a
+                    // frame where B or Start resumed, the selection does not run.
+                    if (currGame.MainGameState == GameState.EscapeScreen &&
+                        currGame.lastGamePad.Buttons.A == ButtonState.Released &&
                         currGame.currentGamePad.Buttons.A == ButtonState.Pressed)
                     {
                         GameSounds.Play_MenuOK();

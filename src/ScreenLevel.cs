@@ -262,7 +262,7 @@ namespace DalneTix
                 else if ((currGame.lastGamePad.DPad.Down == ButtonState.Released &&
                     currGame.currentGamePad.DPad.Down == ButtonState.Pressed ||
                     currGame.currentGamePad.ThumbSticks.Left.Y <= -.1f && currGame.lastGamePad.ThumbSticks.Left.Y > -.1f) &&
-                    LevelIndex + Config.LevelCols < Config.AllLevelDesc.Length)
+                    LevelIndex + Config.LevelCols < Config.AllLevelDesc.Length && LevelIndex + Config.LevelCols <= maxLevel)
                 {
                     GameSounds.Play_MenuBeep();
                     LevelIndex += Config.LevelCols;

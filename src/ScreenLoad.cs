@@ -53,9 +53,8 @@ namespace DalneTix
 
         public static void Draw(SpriteBatch spriteBatch, Game1 currGame)
         {
-            // When nothing needs loading, counter is 0 and this becomes NaN or infinity. (int) of
-            // that gives an unspecified width and percent.
-            float Percent = (float)counter1 / (float)counter;
+            // When nothing needs loading, counter is 0 and the bar is full.
+            float Percent = counter > 0 ? (float)counter1 / (float)counter : 1f;
 
 
             int maxWidth = Config.MainScreen_Width - 200;

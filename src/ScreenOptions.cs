@@ -187,12 +187,13 @@ namespace DalneTix
                     GameSounds.Play_MenuOK();
                     switch (optionsIndex)
                     {
-                        // Back restores difficulty and volumes but keeps any safe area change. The
-                        // knob positions are not moved back here.
+                        // Back restores difficulty, safe area and volumes, as B does. The knob
+                        // positions are not moved back here.
                         case 4: // back button
                             // restore values
                             Difficulty = OldDifficulty;
-                            
+                            Config.SafeAreaX = OldSafeAreaX;
+                            Config.SafeAreaY = OldSafeAreaY;
                             GameSounds.VolSfx = OldVolSfx;
                             GameSounds.VolSound = OldVolSound;
 

@@ -631,7 +631,7 @@ namespace DalneTix
             currentFrame = frame;
             endFrame = frame;
             PlayMode = AnimPlayMode.StopAt;
-            IsPlayAnim = true;
+            IsPlayAnim = false;
         }
 
         /// <summary>

@@ -15,6 +15,8 @@ namespace DalneTix
         int counter1 = 0;
         int counterDisArm1 = 0;
         int counterDisArm2 = 0;
+        // The player whose disarm the counters hold; another player does not reset them.
+        Player disArmer;
                 
         public int DelayIndex = 0;
 
@@ -84,9 +86,9 @@ namespace DalneTix
                 }
                 else
                 {
-                    // Both disarm counters are shared by all players. Any living player who is not
-                    // standing in the ring and facing the mine resets them, so the progress bar
-                    // restarts.
+                    // Both disarm counters are shared by all players. They count for the player
+                    // standing in the ring and facing the mine, and only his leaving resets them,
+                    // so the progress bar restarts.
                     for (int i = 0; i < Player.Players.Count; i++)
                     {
                         if (Player.Players[i].BodyMode == PlayerBodyMode.Die)
@@ -108,6 +110,7 @@ namespace DalneTix
                             if (relativeAngle > -MathHelper.PiOver4 && relativeAngle < MathHelper.PiOver4)
                             {
                                 counterDisArm1++;
+                                disArmer = Player.Players[i];
                                 // There are two stages. Interval1 frames of facing pass before the
                                 // bar appears, then Interval2 more frames complete the disarm.
                                 if (counterDisArm1 > Config.Mine_DisArm_Interval1)
@@ -138,7 +141,7 @@ namespace DalneTix
                                     }
                                 }
                             }
-                            else
+                            else if (disArmer == null || disArmer == Player.Players[i])
                             {
                                 counterDisArm1 = 0;
                                 counterDisArm2 = 0;
@@ -150,7 +153,7 @@ namespace DalneTix
                                 }
                             }
                         }
-                        else
+                        else if (disArmer == null || disArmer == Player.Players[i])
                         {
                             counterDisArm1 = 0;
                             counterDisArm2 = 0;
@@ -177,6 +180,14 @@ namespace DalneTix
                 DrawSpriteFront.Add(s);
             }
             GameSounds.Play_ExplodeBomb();
+
+            // A disarm in progress ends with the bomb, and its bar goes too.
+            if (disArmBar != null)
+            {
+                disArmBar.StartAnim(0, 0, 0, AnimPlayMode.OnceAndKill);
+                DrawSpriteOver.Remove(disArmBar);
+                disArmBar = null;
+            }
 
             for (int i = 0; i < Player.Players.Count; i++)
             {

@@ -394,19 +394,19 @@ namespace DalneTix
             }
 
             // Can be true on several frames, for example with an empty StartPhysics. Removed types
-            // stop after one call, but Bomber types stay in Triggers and keep calling
-            // CreatePowerUp.
-            if (StartPhysics.Count == 0)
+            // stop after one call. Bomber types stay in Triggers, so they reward once, after they
+            // have fired, and startAnim marks that.
+            if (StartPhysics.Count == 0 && (TrigType < (int)Config.Trigger_Type.Bomber || (startTrig && !startAnim)))
             {
                 CreatePowerUp();
 
                 if (TrigType < (int)Config.Trigger_Type.Bomber)
                 {
-                    // Removing during UpdateAll's forward loop makes the next trigger be skipped
-                    // for this frame.
+                    // UpdateAll walks backwards, so removing this one skips no other trigger.
                     Triggers.Remove(this);
                     GameSounds.Play_Trigger_Sound(TrigSound);
                 }
+                else startAnim = true;
             }
         }
         //----------------------------        
@@ -542,7 +542,7 @@ namespace DalneTix
         //----------------------------
         public static void UpdateAll(GameTime gameTime)
         {
-            for (int i = 0; i < Triggers.Count; i++)
+            for (int i = Triggers.Count - 1; i >= 0; i--)
                 Triggers[i].Update(gameTime);
         }
         //----------------------------

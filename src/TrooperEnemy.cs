@@ -114,7 +114,7 @@ namespace DalneTix
             : base(animation, layer, Vector2.Zero, Vector2.Zero, 0, speed, health, color, AnimPlayMode.Loop)
         {            
             this.Type = typ;
-            bodyAnim = new Sprite2D(Config.TrooperRfToAimAnims_6x6,0,mPoints[0], Vector2.Zero, 0, speed,health, color);
+            bodyAnim = new Sprite2D(Config.TrooperRfToAimAnims_6x6,0,iPoint, Vector2.Zero, 0, speed,health, color);
             trooperBase = new Sprite2D(Config.TrooperBase_anim, 0, Vector2.Zero, Vector2.Zero, 0, 0, health, new Color(192, 192, 192, 192));
             trooperBase.UpdateAble = false;
             trooperBase.StopAnim(0);             
@@ -201,7 +201,7 @@ namespace DalneTix
             int healthP = Health / healthDiv;
             if (healthP >= Config.TrooperBase_anim.NumTiles)
                 healthP = Config.TrooperBase_anim.NumTiles - 1;
-            else if (healthP == 0)
+            else if (healthP <= 0)
                 healthP = 1;
             trooperBase.StopAnim(Config.TrooperBase_anim.NumTiles - healthP);
             

@@ -211,7 +211,7 @@ namespace DalneTix
             MagCounter[2] = Config.Bullet_Mag_Max_Amount[2];
 
             BombNum[0] = Config.Grenade_Start_amount;
-            BombNum[1] = Config.Grenade_Start_amount;
+            BombNum[1] = Config.Mine_Start_amount;
             BombNum[2] = Config.Remote_Bomb_Start_amount;
         }
 
@@ -294,10 +294,9 @@ namespace DalneTix
                                 }
                             }
 
-                            // The knifer loop runs even after a trooper was hit, but the
-                            // KnifeAttack check inside it is not repeated, so one swing can still
-                            // hit one trooper and one knifer.
-                            for (int j = 0; j < KniferEnemy.KniferEnemies.Count; j++)
+                            // The knifer loop also stops once KnifeAttack is set, so a swing that
+                            // hit a trooper hits no knifer.
+                            for (int j = 0; !KnifeAttack && j < KniferEnemy.KniferEnemies.Count; j++)
                             {
                                 if (KniferEnemy.KniferEnemies[j].KniferState == TrEnemyState.Die)
                                     continue;

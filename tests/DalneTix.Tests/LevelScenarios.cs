@@ -123,7 +123,9 @@ namespace DalneTix.Tests
                 int[] got = { BackgroundProcess.Tiles.Count, Level.Physics.Count, Level.DrawImageOrder.Count, Level.GameElements.Count,
                     Level.BornPHelpers.Count, Trigger.Triggers.Count, Level.Paths.Count };
                 Check(string.Join(",", got) == string.Join(",", e), Config.AllLevelDesc[i].Name + " loads " + string.Join(",", got));
-                Check(BackgroundProcess.Alayer.Count == 15 * 15, Config.AllLevelDesc[i].Name + " has a 15 x 15 tile layer");
+                // Level6 has 15 rows of 20 tiles: each row is read whole.
+                int cols = i == 5 ? 20 : 15;
+                Check(BackgroundProcess.Alayer.Count == 15 * cols, Config.AllLevelDesc[i].Name + " has a 15 x " + cols + " tile layer");
                 // Every element and born point path resolves to a path of the level.
                 foreach (GElement g in Level.GameElements)
                     if (g.Type == (int)GameElementNames.EnemyTrooper || g.Type == (int)GameElementNames.EnemyBomber)
@@ -133,6 +135,24 @@ namespace DalneTix.Tests
                     foreach (int p in b.LocalPaths)
                         Check(p < Level.Paths.Count, Config.AllLevelDesc[i].Name + " born point path resolves");
             }
+        }
+
+        /// <summary>
+        /// Level1's water, 64 x 96: its fade mask ramps row by row over the first 64 rows, and a
+        /// negative speed scrolls it the other way, row 0 taking row 1's pixels.
+        /// </summary>
+        public static IEnumerable<int> WaterFlow()
+        {
+            foreach (int w in ToLevel()) yield return w;
+            Check(FlowTile.AlphaMask[64 + 63] == 1 / 64f && FlowTile.AlphaMask[63 * 64] == 63 / 64f && FlowTile.AlphaMask[64 * 64] == 1f,
+                "the mask's rows are 64 wide and ramp to 63/64 before the opaque rows");
+            Color[] rows = new Color[FlowTile.OrigPixData.Length];
+            for (int i = 0; i < rows.Length; i++)
+                rows[i] = new Color(i / 64, 0, 0);
+            FlowTile.OrigPixData = rows;
+            BackgroundProcess.AllFlow[0].incX = -1f;
+            foreach (int w in Until(() => FlowTile.OrigPixData[0].R != 0, 10, "the water to scroll")) yield return w;
+            Check(FlowTile.OrigPixData[0].R < 48, "a negative speed moves the rows up, row 0 now holds row " + FlowTile.OrigPixData[0].R);
         }
 
         /// <summary>

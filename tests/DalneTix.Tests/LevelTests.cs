@@ -44,6 +44,12 @@ namespace DalneTix.Tests
         }
 
         [Fact]
+        public void TheWaterFadesRowByRowAndFlowsBothWays()
+        {
+            Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.WaterFlow)));
+        }
+
+        [Fact]
         public void Levels2To6StartAndEndAtTheirExits()
         {
             Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.PlayEveryLevel)));

@@ -90,10 +90,9 @@ namespace DalneTix.Tests
             foreach (int w in Tap(Down)) yield return w;
             foreach (int w in Tap(A)) yield return w;
             Check(!ScreenOptions.IsOptions, "Back closes the options");
-            Check(ScreenOptions.Difficulty == 0 && GameSounds.VolSfx == 50 && GameSounds.VolSound == 50 && Config.SafeAreaX > 70,
-                "Back restores difficulty and volumes and keeps the safe area");
+            Check(ScreenOptions.Difficulty == 0 && GameSounds.VolSfx == 50 && GameSounds.VolSound == 50 && Config.SafeAreaX == 70
+                && Math.Abs(MediaPlayer.Volume - 0.5f) < 0.01f, "Back restores difficulty, volumes, the music and the safe area");
 
-            Config.SafeAreaX = 70;
             foreach (int w in ChangeOptions()) yield return w;
             foreach (int w in Tap(Down)) yield return w;
             foreach (int w in Tap(Down)) yield return w;

@@ -14,7 +14,7 @@ namespace DalneTix.Tests
         }
 
         [Fact]
-        public void OptionsBRestoresAllBackKeepsTheSafeAreaAcceptKeepsAll()
+        public void OptionsBAndBackRestoreAllAcceptKeepsAll()
         {
             Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.MenuOptions)));
         }

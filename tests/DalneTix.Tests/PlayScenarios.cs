@@ -236,6 +236,9 @@ namespace DalneTix.Tests
             Me.Position = new Vector2(200, 1440);
             foreach (int w in Until(() => Me.BodyMode == PlayerBodyMode.Die, 400, "the mine to arm and kill the player")) yield return w;
             Check(Me.Health == 0 && Me.Lives == 1, "the player dies and the death is counted");
+            // A bullet that hits the dying player counts no second death.
+            foreach (int w in ShotFromAbove()) yield return w;
+            Check(Me.Lives == 1 && Me.BodyMode == PlayerBodyMode.Die, "a hit while dying counts no second death, lives " + Me.Lives);
             foreach (int w in Until(() => Me.PlayMode == AnimPlayMode.StopAt, 200, "the death animation to stop")) yield return w;
             yield return 10;
             foreach (int w in Tap(A)) yield return w;
@@ -246,6 +249,50 @@ namespace DalneTix.Tests
             Check(Me.Position.X > p0.X, "control is back");
         }
     
+        static bool DisarmBarShown()
+        {
+            return Sprite2D.DrawSpriteOver.Exists(s => s.Animation == Config.Mine_DisArmBar1_anim);
+        }
+
+        /// <summary>
+        /// A blast ends a disarm under way and takes its bar away: Level1's mine set off by a
+        /// knifer while the prone player disarms it, and the remote bomb set off by its owner
+        /// while he disarms it.
+        /// </summary>
+        public static IEnumerable<int> BlastEndsTheDisarm()
+        {
+            foreach (int w in ToLevel()) yield return w;
+            Me.Health = 1000;
+            yield return 200;
+            Button(LB, true);
+            Me.Position = new Vector2(200, 1470);
+            Axis(RightY, -32000);
+            foreach (int w in Until(DisarmBarShown, 200, "the mine's disarm bar")) yield return w;
+            Put(KniferEnemy.KniferEnemies.Find(k => k.BornPoint == null), new Vector2(200, 1450));
+            foreach (int w in Until(() => Mine.Mines.Count == 0, 30, "the knifer to set the mine off")) yield return w;
+            yield return 2;
+            Check(!DisarmBarShown() && Mine.DisArmingMine == null, "the mine's blast ends its disarm and takes the bar");
+            Button(LB, false);
+            Axis(RightY, 0);
+            yield return 30;
+
+            Weapon gun = Me.PlayerWeapon;
+            Me.Health = 1000;
+            Me.Position = new Vector2(600, 1500);
+            foreach (int w in Tap(X)) yield return w;
+            foreach (int w in Tap(X)) yield return w;
+            foreach (int w in Push(LT, 32767)) yield return w;
+            TimeBomb bomb = gun.TBomb;
+            foreach (int w in Until(() => bomb.Armed, 400, "the bomb to arm")) yield return w;
+            Me.Position = bomb.Position + new Vector2(0, 27) - Me.CenterOffset;
+            Axis(RightY, -32000);
+            foreach (int w in Until(DisarmBarShown, 200, "the bomb's disarm bar")) yield return w;
+            foreach (int w in Push(LT, 32767)) yield return w;
+            foreach (int w in Until(() => gun.TBomb == null, 30, "the bomb to go off")) yield return w;
+            Check(!DisarmBarShown(), "the bomb's blast takes the disarm bar");
+            Axis(RightY, 0);
+        }
+
         /// <summary>
         /// Fires an enemy carbine bullet (49 damage) at the player from just above.
         /// </summary>

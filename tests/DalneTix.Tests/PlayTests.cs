@@ -38,6 +38,12 @@ namespace DalneTix.Tests
         }
 
         [Fact]
+        public void ABlastEndsTheDisarmAndItsBar()
+        {
+            Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.BlastEndsTheDisarm)));
+        }
+
+        [Fact]
         public void HudItemsAndTimerFollowThePlay()
         {
             Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.Hud)));

@@ -317,12 +317,32 @@ namespace DalneTix.Tests
             yield return 400;
             Check(knifers.Knifers.Count == 0, "the born point stops after its two knifers");
 
-            // The chopper exit stays in the list after it fires, until the level ends.
+            // The chopper exit stays in the list after it fires, until the level ends, and gives
+            // its reward, here a bronze key, once it has fired and only once.
             Trigger exit = TriggerOf(Config.Trigger_Type.Bomber);
+            exit.OutKeyMoment = (int)Config.GameKey_Types.BronzeKey_1;
+            yield return 10;
+            Check(!HUD.HUDitems.Exists(h => h >= 120 && h <= 124), "no reward before the exit fires");
             Me.Position = new Vector2(1750, 300);
             foreach (int w in Until(() => !Me.IsControllPlayer, 60, "the chopper exit to fire")) yield return w;
             yield return 60;
             Check(Trigger.Triggers.Contains(exit) && State == GameState.PlayScreen, "the fired Bomber exit stays while the chopper flies");
+            Check(HUD.HUDitems.FindAll(h => h >= 120 && h <= 124).Count == 1 && HUD.HUDitems.Contains(120), "the fired exit gives one bronze key");
+        }
+
+        /// <summary>
+        /// The chopper on paths of a single point, its first and its next: it stops at the point,
+        /// goes on to the next path, and the exit still ends the level.
+        /// </summary>
+        public static IEnumerable<int> ChopperOnOnePoint()
+        {
+            foreach (int w in ToLevel()) yield return w;
+            ChopterBornPoint chopper = (ChopterBornPoint)BornPoint.BornPoints.Find(b => b is ChopterBornPoint);
+            int path = ((List<int>)typeof(ChopterBornPoint).GetField("pathIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(chopper))[0];
+            Level.Paths[path].PathPoints.RemoveRange(1, Level.Paths[path].PathPoints.Count - 1);
+            chopper.AddPath(path, 0);
+            foreach (int w in FinishLevel1()) yield return w;
+            Check(State == GameState.Summary, "the level ends after the chopper's paths");
         }
     }
 }

@@ -44,6 +44,12 @@ namespace DalneTix.Tests
         }
 
         [Fact]
+        public void TheChopperFliesPathsOfOnePoint()
+        {
+            Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.ChopperOnOnePoint)));
+        }
+
+        [Fact]
         public void TriggersOpenFireAndReward()
         {
             Assert.Contains("SCENARIO OK", GameScript.Run(nameof(Scenarios.Triggers)));
