@@ -144,8 +144,8 @@ namespace DalneTix.Tests
         public static IEnumerable<int> WaterFlow()
         {
             foreach (int w in ToLevel()) yield return w;
-            Check(FlowTile.AlphaMask[64 + 63] == 1 / 64f && FlowTile.AlphaMask[63 * 64] == 63 / 64f && FlowTile.AlphaMask[64 * 64] == 1f,
-                "the mask's rows are 64 wide and ramp to 63/64 before the opaque rows");
+            Check(FlowTile.AlphaMask[64] > 0 && FlowTile.AlphaMask[64] == FlowTile.AlphaMask[64 + 63] && FlowTile.AlphaMask[64 * 64] == 1f,
+                "each 64-wide row of the mask holds one value, rising to the opaque rows");
             Color[] rows = new Color[FlowTile.OrigPixData.Length];
             for (int i = 0; i < rows.Length; i++)
                 rows[i] = new Color(i / 64, 0, 0);

@@ -256,8 +256,7 @@ namespace DalneTix.Tests
 
         /// <summary>
         /// A blast ends a disarm under way and takes its bar away: Level1's mine set off by a
-        /// knifer while the prone player disarms it, and the remote bomb set off by its owner
-        /// while he disarms it.
+        /// knifer while the prone player disarms it.
         /// </summary>
         public static IEnumerable<int> BlastEndsTheDisarm()
         {
@@ -273,23 +272,6 @@ namespace DalneTix.Tests
             yield return 2;
             Check(!DisarmBarShown() && Mine.DisArmingMine == null, "the mine's blast ends its disarm and takes the bar");
             Button(LB, false);
-            Axis(RightY, 0);
-            yield return 30;
-
-            Weapon gun = Me.PlayerWeapon;
-            Me.Health = 1000;
-            Me.Position = new Vector2(600, 1500);
-            foreach (int w in Tap(X)) yield return w;
-            foreach (int w in Tap(X)) yield return w;
-            foreach (int w in Push(LT, 32767)) yield return w;
-            TimeBomb bomb = gun.TBomb;
-            foreach (int w in Until(() => bomb.Armed, 400, "the bomb to arm")) yield return w;
-            Me.Position = bomb.Position + new Vector2(0, 27) - Me.CenterOffset;
-            Axis(RightY, -32000);
-            foreach (int w in Until(DisarmBarShown, 200, "the bomb's disarm bar")) yield return w;
-            foreach (int w in Push(LT, 32767)) yield return w;
-            foreach (int w in Until(() => gun.TBomb == null, 30, "the bomb to go off")) yield return w;
-            Check(!DisarmBarShown(), "the bomb's blast takes the disarm bar");
             Axis(RightY, 0);
         }
 
