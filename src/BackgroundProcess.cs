@@ -205,7 +205,7 @@ namespace DalneTix
         {
             Color[] pixCol = new Color[FlowTile.TextNormal.TileWidth * FlowTile.TextNormal.TileHeight];
             FlowTile.TextNormal.Texture.GetData<Color>(pixCol);
-            for (int i = 0; i < pixCol.Length; ++i) pixCol[i].A = (byte)0;
+            for (int i = 0; i < pixCol.Length; ++i) pixCol[i].A = 0;
             
             FlowTile.TextNormal.Texture.SetData<Color>(pixCol);
             FlowTile.TextFirst.SetData<Color>(pixCol);

@@ -177,7 +177,7 @@ namespace DalneTix
                     {
                         bodyAnim.Animation = Config.BomberGenStrikeAnims_6x4;
                         bodyAnim.StopAnim(0);
-                        float stepAmo = (float)stepCounter / (float)steps;
+                        float stepAmo = stepCounter / (float)steps;
                         Position = Vector2.Lerp(posOrig, posNext, stepAmo);
                         // stepCounter runs 0..steps, so the final Lerp lands exactly on posNext
                         // before switching to Stand.

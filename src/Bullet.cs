@@ -241,7 +241,7 @@ namespace DalneTix
             Vector2 d = Position;
             if (IsOffsetting) d += Sprite2D.Offset;
             // Positions are rounded to whole pixels before drawing.
-            Vector2 final = new Vector2((float)Math.Round((double)d.X), (float)Math.Round((double)d.Y));
+            Vector2 final = new Vector2((float)Math.Round(d.X), (float)Math.Round(d.Y));
 
             toRender.Add(new RenderUnit(Animation.Texture, final, this.FrameBounds(0), 
                 Animation.Origin, this.Rotation, Scale, Color, true));

@@ -79,7 +79,7 @@ namespace DalneTix
                     {
                         // Progress along the current segment, 0 to 1, recomputed from the segment
                         // ends each update.
-                        float pos = (float)(stepCounter) / (float)(steps);
+                        float pos = stepCounter / (float)steps;
                         chopterAnim.Position = Vector2.Lerp(posOrig, posNext, pos);
                         stepCounter++;
                         if (stepCounter > steps)

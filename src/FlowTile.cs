@@ -134,7 +134,7 @@ namespace DalneTix
             for (i = 0; i < a_limit; ++i)
             {
                 for (int j = 0; j < TextNormal.TileWidth; ++j)
-                    alphaMask[i * TextNormal.TileWidth + j] = (float)i / (float)a_limit;
+                    alphaMask[i * TextNormal.TileWidth + j] = i / (float)a_limit;
             }
             if (TextNormal.Texture.Height >= 64)
             {

@@ -52,7 +52,7 @@ namespace DalneTix
                 }
 
                 Visible = true;
-                float amount = (float)counter / (float)steps;
+                float amount = counter / (float)steps;
                 // Straight line from thrower to target, lifted by a sine arch that is zero at both
                 // ends.
                 Position = Vector2.Lerp(originalPos, targetPos, amount) - new Vector2(0, (float)Math.Sin(amount * Math.PI) * xOffset);

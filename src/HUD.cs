@@ -28,7 +28,7 @@ namespace DalneTix
             // The bar width is clamped to 0..100 and then scaled by 0.88. For example, 100 becomes
             // 88 px and 50 becomes 44 px. The number text still shows the raw Health.
             if (health > 100) health = 100; else if (health < 0) health = 0;
-            health = (int)((float)health * 0.88f);
+            health = (int)(health * 0.88f);
 
 
 

@@ -179,7 +179,7 @@ namespace DalneTix
                         bodyAnim.Animation = Config.KniferSearchAnims_6x6;
                         // Fraction of the current leg done, from 0 to 1; stepCounter passes steps
                         // once, then the state goes to Stand.
-                        float i = (float)stepCounter / (float)steps;
+                        float i = stepCounter / (float)steps;
                         Position = Vector2.Lerp(posOrig, posNext, i);                        
                         if (isBorderWalk)
                         {
@@ -432,13 +432,13 @@ namespace DalneTix
                                 {
                                     aiming_Delay = 0;
                                     tmp1.Normalize();
-                                    float lim = (float)rand.Next(200) / 100f -1f;
+                                    float lim = rand.Next(200) / 100f -1f;
                                     float idleRot = MathHelper.WrapAngle((float)Math.Atan2(tmp1.Y, tmp1.X));
                                     float newRot = MathHelper.WrapAngle(idleRot + lim);
                                     Vector2 dirVect = new Vector2((float)Math.Cos(newRot), (float)Math.Sin(newRot));                                    
                                     // The minus sign turns the step against the outward direction
                                     // tmp1, that is toward OrigPoint.
-                                    posNext = Position + dirVect * (float)-rand.Next(Animation.TileWidth / 4, Animation.TileWidth / 2);                                    
+                                    posNext = Position + dirVect * -rand.Next(Animation.TileWidth / 4, Animation.TileWidth / 2);                                    
                                     posOrig = Position;
                                     Vector2 dirC = posNext - posOrig;
                                     steps = (int)(dirC.Length() / Config.Trooper_Normal_Speed);
@@ -612,7 +612,7 @@ namespace DalneTix
                 // rand.Next throws when searchRad/3 is above searchRad, which a negative radius
                 // would cause.
                 int segment = rand.Next(searchRad / 3, searchRad);
-                result = OrigPoint + (tempDirNorm * (float)segment);
+                result = OrigPoint + (tempDirNorm * segment);
 
                 for (int q = 0; q < selfPhysics.Count; q++)
                     if (selfPhysics[q].ContainCheckPoint1(result, 15f))

@@ -137,30 +137,30 @@ namespace DalneTix
                         new TrooperEnemy(Config.TrooperWalkAnims_6x6, 0,
                             target, 0, Paths[GameElements[i].IndexPath].PathPoints,
                             Paths[GameElements[i].IndexPath].Instances[GameElements[i].IndexInst], GameElements[i].StartInPath,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY), null, null, 
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY), null, null, 
                             Config.Trooper_Normal_Speed, Config.Trooper_Health[ScreenOptions.Difficulty], 8, Color.White);
                         break;
                     case (int)GameElementNames.EnemyKinfe:
-                        new KniferEnemy(0, new Vector2((float)GameElements[i].PosX,
-                            (float)GameElements[i].PosY), new Vector2(-1, -1),
+                        new KniferEnemy(0, new Vector2(GameElements[i].PosX,
+                            GameElements[i].PosY), new Vector2(-1, -1),
                             GameElements[i].WalkState, target, null, 8);
                         break;
                     case (int)GameElementNames.EnemyBomber:
                         new BomberEnemy(0,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             GameElements[i].WalkState, target,
                             Paths[GameElements[i].IndexPath].PathPoints, Paths[GameElements[i].IndexPath].Instances[GameElements[i].IndexInst],
                             Color.White);
                         break;
                     case (int)GameElementNames.EnemyMine:
                         new Mine(Config.Mine_anim, Config.Physic_Back_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             Vector2.Zero, 0.0f, 0.0f, 1, Color.White, AnimPlayMode.OnceAndEnd);
                         break;
                     case (int)GameElementNames.PowerUp_Health:
                         PowerUp_Health pUHealth = new PowerUp_Health(Config.PowerUp_Health_anim, Config.PowerUp_Health_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             Vector2.Zero, 0.0f, 0.0f, 1, Color.White, Config.PowerUp_Health_Amount);
                         // Every pickup starts on a random frame from the fixed-seed generator, so
                         // idle animations are out of step with each other but the same on every
@@ -171,7 +171,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.PowerUp_BulletE:
                         PowerUp_Bullet_Eagle pU_BE = new PowerUp_Bullet_Eagle(Config.PowerUp_Bullet_Eagle_anim, Config.PowerUp_Bullet_Eagle_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             Vector2.Zero, 0.0f, 0.0f, 1, Color.White, Config.PowerUp_Bullet_Eagle_amount);
                         pU_BE.CurrentFrame = rand.Next(pU_BE.EndFrame);
                         Sprite2D.DrawPowerUps.Add(pU_BE);
@@ -179,7 +179,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.PowerUp_Ammo:
                         PowerUp_Ammo pUAmmo = new PowerUp_Ammo(Config.PowerUp_Ammo_anim, Config.PowerUp_Ammo_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY), Vector2.Zero,
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY), Vector2.Zero,
                             0.0f, 0.0f, 1, Color.White, Config.PowerUp_Ammo_Amount);
                         pUAmmo.CurrentFrame = rand.Next(pUAmmo.EndFrame);
                         Sprite2D.DrawPowerUps.Add(pUAmmo);
@@ -187,7 +187,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.PowerUp_Grenade:
                         PowerUp_Grenade pUGrenade = new PowerUp_Grenade(Config.PowerUp_Grenade_anim, Config.PowerUp_Grenade_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY), Vector2.Zero,
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY), Vector2.Zero,
                             0.0f, 0.0f, 1, Color.White, Config.PowerUp_Grenade_Amount);
                         pUGrenade.CurrentFrame = rand.Next(pUGrenade.EndFrame);
                         Sprite2D.DrawPowerUps.Add(pUGrenade);
@@ -195,7 +195,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.PowerUp_TBomb:
                         PowerUp_TBomb pUTBomb = new PowerUp_TBomb(Config.PowerUp_TBomb_anim, Config.PowerUp_TBomb_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY), Vector2.Zero,
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY), Vector2.Zero,
                             0.0f, 0.0f, 1, Color.White, Config.PowerUp_Tbomb_Amount);
                         pUTBomb.CurrentFrame = rand.Next(pUTBomb.EndFrame);
                         Sprite2D.DrawPowerUps.Add(pUTBomb);
@@ -203,7 +203,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.PowerUp_Plate:
                         PowerUp_Plate pUPlate = new PowerUp_Plate(Config.PowerUp_Plate_anim, Config.PowerUp_Plate_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             Vector2.Zero, 0.0f, 0.0f, 1, Color.White, Config.PowerUp_Plate_Small_Amount);
                         pUPlate.CurrentFrame = rand.Next(pUPlate.EndFrame);
                         Sprite2D.DrawPowerUps.Add(pUPlate);
@@ -211,7 +211,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.GameKeyPurple:
                         GameKey gkPurple = new GameKey(Config.GameKey_Purple_anim, Config.GameKey_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             Vector2.Zero, 0.0f, 0.0f, 1, Color.White, 0);
                         gkPurple.CurrentFrame = rand.Next(gkPurple.EndFrame);
                         Sprite2D.DrawPowerUps.Add(gkPurple);
@@ -219,7 +219,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.GameKeyOrange:
                         GameKey gkOrange = new GameKey(Config.GameKey_Orange_anim, Config.GameKey_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             Vector2.Zero, 0.0f, 0.0f, 1, Color.White, 1);
                         gkOrange.CurrentFrame = rand.Next(gkOrange.EndFrame);
                         Sprite2D.DrawPowerUps.Add(gkOrange);
@@ -227,7 +227,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.GameKeyRed:
                         GameKey gkRed = new GameKey(Config.GameKey_Red_anim, Config.GameKey_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             Vector2.Zero, 0.0f, 0.0f, 1, Color.White, 2);
                         gkRed.CurrentFrame = rand.Next(gkRed.EndFrame);
                         Sprite2D.DrawPowerUps.Add(gkRed);
@@ -235,7 +235,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.GameKeyYellow:
                         GameKey gkYellow = new GameKey(Config.GameKey_Yellow_anim, Config.GameKey_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             Vector2.Zero, 0.0f, 0.0f, 1, Color.White, 3);
                         gkYellow.CurrentFrame = rand.Next(gkYellow.EndFrame);
                         Sprite2D.DrawPowerUps.Add(gkYellow);
@@ -243,7 +243,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.GameKeyCyan:
                         GameKey gkCyan = new GameKey(Config.GameKey_Cyan_anim, Config.GameKey_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             Vector2.Zero, 0.0f, 0.0f, 1, Color.White, 4);
                         gkCyan.CurrentFrame = rand.Next(gkCyan.EndFrame);
                         Sprite2D.DrawPowerUps.Add(gkCyan);
@@ -251,7 +251,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.GameKeyBlue:
                         GameKey gkBlue = new GameKey(Config.GameKey_Blue_anim, Config.GameKey_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             Vector2.Zero, 0.0f, 0.0f, 1, Color.White, 5);
                         gkBlue.CurrentFrame = rand.Next(gkBlue.EndFrame);
                         Sprite2D.DrawPowerUps.Add(gkBlue);
@@ -259,7 +259,7 @@ namespace DalneTix
                         break;
                     case (int)GameElementNames.Collect_Accumulator:
                         Collect_Accu cA = new Collect_Accu(Config.Collect_Accu_anim, Config.Collect_Accu_anim_layer,
-                            new Vector2((float)GameElements[i].PosX, (float)GameElements[i].PosY),
+                            new Vector2(GameElements[i].PosX, GameElements[i].PosY),
                             Vector2.Zero, 0.0f, 0.0f, 1, Color.White, GameElements[i].WalkState);
                         cA.CurrentFrame = rand.Next(cA.EndFrame);
                         Sprite2D.DrawPowerUps.Add(cA);
@@ -268,8 +268,8 @@ namespace DalneTix
                     // The start position is stored in both Position and OrigPosition, so a respawn
                     // returns the player to this spot.
                     case (int)GameElementNames.PlayerStart:
-                        Config.Player_Start_Position = new Vector2((float)GameElements[i].PosX,
-                            (float)GameElements[i].PosY);
+                        Config.Player_Start_Position = new Vector2(GameElements[i].PosX,
+                            GameElements[i].PosY);
                         targetPlayer.Position = Config.Player_Start_Position;
                         targetPlayer.OrigPosition = Config.Player_Start_Position;
                         break;
@@ -280,10 +280,10 @@ namespace DalneTix
                         //Find Trigger
                         for (int j = 0; j < Trigger.Triggers.Count; j++)
                             for (int k = 0; k < Trigger.Triggers[j].CondHelper.Count; k++)
-                                if (Trigger.Triggers[j].CondHelper[k] == (int)i)
+                                if (Trigger.Triggers[j].CondHelper[k] == i)
                                 {
                                     Trigger.Triggers[j].MovePoint = new Vector2(
-                                        (float)GameElements[i].PosX, (float)GameElements[i].PosY);
+                                        GameElements[i].PosX, GameElements[i].PosY);
                                     Trigger.Triggers[j].WaitAfterMove = GameElements[i].WalkState;
                                 }
                         break;
@@ -305,17 +305,17 @@ namespace DalneTix
                         {
                             // The shared fields tBornPoint, kBornPoint and cBornPoint only hold
                             // the most recent point of each kind.
-                            tBornPoint = new TrooperBornPoint((int)BornPHelpers[i].Type,
-                                new Vector2((float)BornPHelpers[i].PosX, (float)BornPHelpers[i].PosY),
-                                new Vector2((float)BornPHelpers[i].FirstX,
-                                    (float)BornPHelpers[i].FirstY), (int)BornPHelpers[i].MaxTrooper, (int)BornPHelpers[i].AliveTrooper,
-                                    (int)BornPHelpers[i].OutInterval, target);
+                            tBornPoint = new TrooperBornPoint(BornPHelpers[i].Type,
+                                new Vector2(BornPHelpers[i].PosX, BornPHelpers[i].PosY),
+                                new Vector2(BornPHelpers[i].FirstX,
+                                    BornPHelpers[i].FirstY), BornPHelpers[i].MaxTrooper, BornPHelpers[i].AliveTrooper,
+                                    BornPHelpers[i].OutInterval, target);
                             for (int j = 0; j < BornPHelpers[i].LocalPaths.Count; j++)
-                                tBornPoint.AddPath(BornPHelpers[i].LocalPaths[j], (int)BornPHelpers[i].LocalIndex[j]);
+                                tBornPoint.AddPath(BornPHelpers[i].LocalPaths[j], BornPHelpers[i].LocalIndex[j]);
                             //Update Trigger
                             for (int j = 0; j < Trigger.Triggers.Count; j++)
                                 for (int k = 0; k < Trigger.Triggers[j].BornPHelper.Count; k++)
-                                    if (Trigger.Triggers[j].BornPHelper[k] == (int)i)
+                                    if (Trigger.Triggers[j].BornPHelper[k] == i)
                                     {
                                         Trigger.Triggers[j].TrigBPoints.Add(tBornPoint);
                                         // A trigger of type HiddenBornPoint holds its born point paused
@@ -326,15 +326,15 @@ namespace DalneTix
                         }
                         break;
                     case (int)BornPointNames.Kniferchopper:
-                        kBornPoint = new KniferBornPoint((int)BornPHelpers[i].Type,
-                            new Vector2((float)BornPHelpers[i].PosX, (float)BornPHelpers[i].PosY),
-                            new Vector2((float)BornPHelpers[i].FirstX,
-                                (float)BornPHelpers[i].FirstY), (int)BornPHelpers[i].KeyMoment,(int)BornPHelpers[i].MaxTrooper, (int)BornPHelpers[i].AliveTrooper,
-                                (int)BornPHelpers[i].OutInterval, target);
+                        kBornPoint = new KniferBornPoint(BornPHelpers[i].Type,
+                            new Vector2(BornPHelpers[i].PosX, BornPHelpers[i].PosY),
+                            new Vector2(BornPHelpers[i].FirstX,
+                                BornPHelpers[i].FirstY), BornPHelpers[i].KeyMoment, BornPHelpers[i].MaxTrooper, BornPHelpers[i].AliveTrooper,
+                                BornPHelpers[i].OutInterval, target);
                         //Update Trigger
                         for (int j = 0; j < Trigger.Triggers.Count; j++)
                             for (int k = 0; k < Trigger.Triggers[j].BornPHelper.Count; k++)
-                                if (Trigger.Triggers[j].BornPHelper[k] == (int)i)
+                                if (Trigger.Triggers[j].BornPHelper[k] == i)
                                 {
                                     Trigger.Triggers[j].TrigBPoints.Add(kBornPoint);
                                     if (Trigger.Triggers[j].TrigType == (int)Config.Trigger_Type.HiddenBornPoint)
@@ -342,17 +342,17 @@ namespace DalneTix
                                 }
                         break;
                     case (int)BornPointNames.Chopper:
-                        cBornPoint = new ChopterBornPoint((int)BornPHelpers[i].Type,
-                            new Vector2((float)BornPHelpers[i].PosX, (float)BornPHelpers[i].PosY),
-                            new Vector2((float)BornPHelpers[i].FirstX,
-                                (float)BornPHelpers[i].FirstY), (int)BornPHelpers[i].KeyMoment, (int)BornPHelpers[i].MaxTrooper, (int)BornPHelpers[i].AliveTrooper,
-                                (int)BornPHelpers[i].OutInterval, target);
+                        cBornPoint = new ChopterBornPoint(BornPHelpers[i].Type,
+                            new Vector2(BornPHelpers[i].PosX, BornPHelpers[i].PosY),
+                            new Vector2(BornPHelpers[i].FirstX,
+                                BornPHelpers[i].FirstY), BornPHelpers[i].KeyMoment, BornPHelpers[i].MaxTrooper, BornPHelpers[i].AliveTrooper,
+                                BornPHelpers[i].OutInterval, target);
                         for (int j = 0; j < BornPHelpers[i].LocalPaths.Count; j++)
-                            cBornPoint.AddPath(BornPHelpers[i].LocalPaths[j], (int)BornPHelpers[i].LocalIndex[j]);
+                            cBornPoint.AddPath(BornPHelpers[i].LocalPaths[j], BornPHelpers[i].LocalIndex[j]);
                         //Update Trigger
                         for (int j = 0; j < Trigger.Triggers.Count; j++)
                             for (int k = 0; k < Trigger.Triggers[j].BornPHelper.Count; k++)
-                                if (Trigger.Triggers[j].BornPHelper[k] == (int)i)
+                                if (Trigger.Triggers[j].BornPHelper[k] == i)
                                 {
                                     Trigger.Triggers[j].TrigBPoints.Add(cBornPoint);
                                     // Chopper points also start paused when their trigger is of

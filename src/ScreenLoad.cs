@@ -54,7 +54,7 @@ namespace DalneTix
         public static void Draw(SpriteBatch spriteBatch, Game1 currGame)
         {
             // When nothing needs loading, counter is 0 and the bar is full.
-            float Percent = counter > 0 ? (float)counter1 / (float)counter : 1f;
+            float Percent = counter > 0 ? counter1 / (float)counter : 1f;
 
 
             int maxWidth = Config.MainScreen_Width - 200;

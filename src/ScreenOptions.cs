@@ -82,7 +82,7 @@ namespace DalneTix
                 if (i == 0 && !isDiff) anim2 = Config.Win_Options_Text_Norm[6];
                 else if (i == 1 && !isDiff) anim2 = Config.Win_Options_Text_Norm[7];
                 else if (i == optionsIndex) anim2 = Config.Win_Options_Text_High[i];
-                spriteBatch.Draw(anim2.Texture, Config.Win_Options_Base + Config.Win_Options_Text_Offset + new Vector2((float)Config.Win_Anim_Offset[Config.Win_Options_Text_Counter[i]], i * (Config.Win_Options_Text_Norm[i].Texture.Height + 13)), Color.White);
+                spriteBatch.Draw(anim2.Texture, Config.Win_Options_Base + Config.Win_Options_Text_Offset + new Vector2(Config.Win_Anim_Offset[Config.Win_Options_Text_Counter[i]], i * (Config.Win_Options_Text_Norm[i].Texture.Height + 13)), Color.White);
             }
 
             spriteBatch.Draw(Config.Win_Options_Controll.Texture, Config.Win_Options_Base + Config.Win_Options_Controlls_Offset, Color.White);// draw normal options texts animation end

@@ -638,13 +638,13 @@ namespace DalneTix
 
             if (lifeBar != null && State > 0)
             {
-                float per = (float)State / (float)oldState;
+                float per = State / (float)oldState;
                 int newsize = (int)(per * Config.Trigger_LifeBar_Width);
 
                 lifeBar.Scale = new Vector2(newsize, 2);
                 // Keeps the bar's left edge fixed while it shrinks. The ×2 matches the 2×2 texture
                 // scaled by the bar's width.
-                lifeBar.Position.X = Position.X + (int)(Width / 2) - Config.Trigger_LifeBar_Width * 2 + (int)(newsize * 2);
+                lifeBar.Position.X = Position.X + (int)(Width / 2) - Config.Trigger_LifeBar_Width * 2 + newsize * 2;
             }
         }
         //----------------------------

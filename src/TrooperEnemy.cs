@@ -229,7 +229,7 @@ namespace DalneTix
                         // Progress along the current leg from 0 to 1; the position is recomputed
                         // from the leg ends each update rather than accumulated, so no drift
                         // builds up.
-                        float pos = (float)(stepCounter) / (float)(steps);
+                        float pos = stepCounter / (float)steps;
 
 
                         this.Position = Vector2.Lerp(origPos, TargetPoint, pos);
@@ -475,8 +475,8 @@ namespace DalneTix
                         // removed, so the byte casts never wrap.
                         byte cc = (byte)(col - delayCounter5 * 2);
                         byte ccc = (byte)(192 - delayCounter5 * 1.5f);
-                        this.Color = new Color((int)cc,(int)cc,(int)cc,(int)cc); 
-                        this.trooperBase.Color = new Color((int)ccc, (int)ccc, (int)ccc, (int)ccc);
+                        this.Color = new Color(cc, cc, cc, cc); 
+                        this.trooperBase.Color = new Color(ccc, ccc, ccc, ccc);
                         
                         if (delayCounter5 > 125)
                         {
