@@ -540,7 +540,6 @@ namespace DalneTix
         {
             lastGamePad = currentGamePad;
             currentGamePad = GamePad.GetState(ControllingPlayer);
-            Vector2 prevCross = targetCross.Position;
             
             // A controller that disconnects during play forces the escape screen so the game
             // pauses.

@@ -818,7 +818,6 @@ namespace DalneTix
                     drawPos += Offset;
                 // Same frame shift as in Draw, so both render paths pick the same direction frame.
                 int fr = (rotIndex + 18) % 24;
-                Rectangle frbnd = FrameBounds(fr);
                 if (KniferState != TrEnemyState.Die)
                     toRender.Add(new RenderUnit(kniferBase.Animation.Texture, drawPos, kniferBase.FrameBounds(0), kniferBase.Animation.Origin, kniferBase.Rotation, kniferBase.Scale, kniferBase.Color, true));
                 toRender.Add(new RenderUnit(Animation.Texture, drawPos, FrameBounds(fr), Animation.Origin, Rotation, Scale, Color, true));

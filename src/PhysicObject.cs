@@ -229,7 +229,6 @@ namespace DalneTix
         private void ManagePlayerCollision(Player targetPlayer, int index)
         {
             List<Vector2> intersPoints = new List<Vector2>();
-            List<int> intersIndexes = new List<int>();
             if (ContainCheck(targetPlayer))
             {
                 Vector2 pointer;
@@ -272,10 +271,6 @@ namespace DalneTix
             {
                 List<Vector2> intPoints = new List<Vector2>();
                 List<Vector2> intNormals = new List<Vector2>();
-                List<float> colAngles = new List<float>();
-                Vector2 diff = targetPlayer.Position - targetPlayer.LastPosition;
-                // plAngle is computed, but nothing later in the method reads it.
-                float plAngle = MathHelper.WrapAngle((float)Math.Atan2(diff.Y, diff.X));
                 for (int i = 0; i < Physics.Count; )
                 {
                     if (ContainCheckRectangle(targetPlayer.Position - targetPlayer.Animation.Origin, targetPlayer.Position + targetPlayer.Animation.Origin,

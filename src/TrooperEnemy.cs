@@ -432,7 +432,7 @@ namespace DalneTix
                                 bodyAnim.StartAnim(0, 5, 0, AnimPlayMode.OnceAndStart);
                                 delayCounter2 = 0;
                                 outVect = new Vector2((float)Math.Cos(shootRot), (float)Math.Sin(shootRot));
-                                Bullet bull = new Bullet(Config.Bullet_anim, Config.Bullet_anim_layer, Position + rotRifleShoot[index] - Animation.Origin,
+                                new Bullet(Config.Bullet_anim, Config.Bullet_anim_layer, Position + rotRifleShoot[index] - Animation.Origin,
                                     outVect, shootRot + (float)(Math.PI / 2), Config.Bullet_Speed - 8, Config.Bullet_Carbine_Damage, null, Color.White, AnimPlayMode.OnceAndEnd, 10);
                                 GameSounds.Play_TrooperGun();
                             }

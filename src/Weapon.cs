@@ -362,7 +362,6 @@ namespace DalneTix
                                 // not from the player's centre, so shots converge on the cursor
                                 // whatever the muzzle offset.
                                 Vector2 dir = MakeDirection(parent.ScreenPos + rotPoints[index] - parent.Animation.Origin, 0);
-                                Vector2 target = parent.TargetCross - parent.ScreenPos;
                                 float targetRot = MathHelper.WrapAngle((float)Math.Atan2(dir.Y, dir.X) + MathHelper.PiOver2);
 
                                 new Bullet(Config.Bullet_anim, Config.Bullet_anim_layer,
@@ -411,7 +410,6 @@ namespace DalneTix
                             else
                             {
                                 Vector2 dir = MakeDirection(parent.ScreenPos + rotPoints[index] - parent.Animation.Origin, 0);
-                                Vector2 target = parent.TargetCross - parent.ScreenPos;
                                 float targetRot = MathHelper.WrapAngle((float)Math.Atan2(dir.Y, dir.X) + MathHelper.PiOver2);
 
                                 new Bullet(Config.Bullet_anim, Config.Bullet_anim_layer,
