@@ -396,8 +396,8 @@ namespace DalneTix
         public static Animation2D Grenade_anim;
         public static int Grenade_anim_layer;
 
-        public static Animation2D Grenade_Expode_anim;
-        public static int Grenade_Expode_anim_layer;
+        public static Animation2D Grenade_Explode_anim;
+        public static int Grenade_Explode_anim_layer;
 
         /// <summary>
         /// A grenade does 200 damage within 50 units. A mine does 300 within 75, and a remote bomb
@@ -1029,8 +1029,8 @@ namespace DalneTix
 			Grenade_anim = new Animation2D( @"grenade_8x8",  1, 1, 1 );
 			Grenade_anim_layer = 31;
 
-			Grenade_Expode_anim = new Animation2D( @"explosion_small",  3, 5, 30 );
-			Grenade_Expode_anim_layer = 51;
+			Grenade_Explode_anim = new Animation2D( @"explosion_small",  3, 5, 30 );
+			Grenade_Explode_anim_layer = 51;
 
 			Grenade_Damage_Range  = 50;
 			Grenade_Damage_Amount = 200;

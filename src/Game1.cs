@@ -32,7 +32,7 @@ namespace DalneTix
         public GamePadState lastGamePad;
 
         public int AnimRect = 0;
-        public GameState LastGameSate;
+        public GameState LastGameState;
 
         private Thread updateThread; 
         private Thread slaveThread; 
@@ -47,7 +47,7 @@ namespace DalneTix
         public static PlayerIndex ControllingPlayer;
         public static SignedInGamer PlayGamer;
         public static bool StartFlag = false;
-        public static bool StartSingIn = false;
+        public static bool StartSignIn = false;
         public string PlayerName = "";
         public bool OkLevel = false;
         public int[] GTimer = new int[3];
@@ -224,17 +224,17 @@ namespace DalneTix
                 case GameState.SignIn:
                     // The guide is shown once; a later frame with the guide closed means sign-in
                     // ended, and the flags are reset so Start must be pressed again.
-                    if (!StartSingIn && !Guide.IsVisible)
+                    if (!StartSignIn && !Guide.IsVisible)
                     {
                         // Signin to select gamer
                         Guide.ShowSignIn(1, false);
-                        StartSingIn = true;
+                        StartSignIn = true;
                     }
                     else if (!Guide.IsVisible)
                         {
                             MainGameState = GameState.Press_Start;
                             StartFlag = false;
-                            StartSingIn = false;
+                            StartSignIn = false;
                         }         
                         
                     break;

@@ -77,7 +77,7 @@ namespace DalneTix
         private void Blast()
         {
             Random rand = new Random();
-            Sprite2D expFlame = new Sprite2D(Config.Grenade_Expode_anim, Config.Grenade_Expode_anim_layer,
+            Sprite2D expFlame = new Sprite2D(Config.Grenade_Explode_anim, Config.Grenade_Explode_anim_layer,
                                             Position, Vector2.Zero, (float)(rand.NextDouble() * Math.PI * 2),
                                              0, 1, Color.White, AnimPlayMode.OnceAndKill);
             DrawSpriteFront.Add(expFlame);

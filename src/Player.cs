@@ -778,7 +778,7 @@ namespace DalneTix
             isRotToEnd = true;
             waitCounter = 0;
             PlayerWeapon = new Weapon(this, 1);
-            Health = 100;
+            Health = Config.Player_Health_Start;
             Plates = 3;
             PlayerWeapon.BulletNum[1] = Config.Bullet_Start_Amount[1];
             PlayerWeapon.BulletNum[2] = Config.Bullet_Start_Amount[2];

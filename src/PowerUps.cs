@@ -114,7 +114,7 @@ namespace DalneTix
         private int counter, counter1;
         private bool plantMine = true;
 
-        private int counterDisArm1, counterDisarm2;
+        private int counterDisArm1, counterDisArm2;
         // The player whose disarm the counters hold; another player does not reset them.
         private Player disArmer;
         
@@ -133,7 +133,7 @@ namespace DalneTix
         {
             // Becomes false once this mine is removed, so the enemy checks do not run on a dead
             // mine.
-            bool bikas = true;
+            bool isAlive = true;
             base.Update(gameTime);
 
             if (plantMine)
@@ -145,12 +145,12 @@ namespace DalneTix
                 {
                     this.Visible = true;
 
-                    byte mysquest;
+                    byte shade;
                     counter++;
                     // Alpha fades from 254 down to 96. It arms when counter reaches 160, so 255 −
                     // 160 = 95 is the last colour set.
-                    mysquest = (byte)(255 - counter);
-                    this.Color = new Color(mysquest, mysquest, mysquest, mysquest);
+                    shade = (byte)(255 - counter);
+                    this.Color = new Color(shade, shade, shade, shade);
 
                     if (counter == (256 - 96))
                     {
@@ -177,7 +177,7 @@ namespace DalneTix
                         {
                             //BlowUpMine
                             BlowUpMine();
-                            bikas = false;
+                            isAlive = false;
                             break;
                         }
                         else if (Player.Players[i].MainMode == MainPlayerMode.Prone && Player.Players[i].BodyMode == PlayerBodyMode.Stand
@@ -187,10 +187,10 @@ namespace DalneTix
                             // Angle from the player toward the mine, turned by π/2 to match the
                             // sprite rotation convention. Disarming needs the player to face
                             // within ±30° of it.
-                            float mymove = (float)(Math.Atan2(tmpdist.Y, tmpdist.X)) + MathHelper.PiOver2;
-                            float myturn = MathHelper.WrapAngle(Player.Players[i].Rotation - mymove);
+                            float mineRot = (float)(Math.Atan2(tmpdist.Y, tmpdist.X)) + MathHelper.PiOver2;
+                            float faceDiff = MathHelper.WrapAngle(Player.Players[i].Rotation - mineRot);
 
-                            if (myturn > -MathHelper.PiOver2 / 3 && myturn < MathHelper.PiOver2 /3 && 
+                            if (faceDiff > -MathHelper.PiOver2 / 3 && faceDiff < MathHelper.PiOver2 /3 && 
                                 (DisArmingMine == null || DisArmingMine == this))
                             {
                                 DisArmingMine = this;
@@ -201,7 +201,7 @@ namespace DalneTix
                                 // is disarmed once Interval2 more frames have passed.
                                 if (counterDisArm1 > Config.Mine_DisArm_Interval1)
                                 {
-                                    ++counterDisarm2;
+                                    ++counterDisArm2;
 
                                     if (disArmBar1 == null)
                                     {
@@ -209,7 +209,7 @@ namespace DalneTix
                                         DrawSpriteOver.Add(disArmBar1);
                                     }
 
-                                    if(counterDisarm2 > Config.Mine_DisArm_Interval2)
+                                    if(counterDisArm2 > Config.Mine_DisArm_Interval2)
                                     {
                                         // The anti-tank count goes up by one, up to
                                         // Mine_Max_amount. At the cap the mine is still removed,
@@ -228,7 +228,7 @@ namespace DalneTix
                                         // the caller iterates in a way that allows it.
                                         Mines.Remove(this);
 
-                                        bikas = false;
+                                        isAlive = false;
                                         break;
                                     }
                                 }
@@ -240,7 +240,7 @@ namespace DalneTix
                                 DisArmingMine = null;
 
                                 counterDisArm1 = 0;
-                                counterDisarm2 = 0;
+                                counterDisArm2 = 0;
 
                                 if (disArmBar1 != null)
                                 {
@@ -255,7 +255,7 @@ namespace DalneTix
                             DisArmingMine = null;
                             
                             counterDisArm1 = 0;
-                            counterDisarm2 = 0;
+                            counterDisArm2 = 0;
 
                             if (disArmBar1 != null)
                             {
@@ -267,7 +267,7 @@ namespace DalneTix
                     }
                 }
 
-                if (bikas)
+                if (isAlive)
                 {
                     //check to the enemies
                     for (int i = 0; i < TrooperEnemy.TrooperEnemies.Count; i++)
@@ -281,13 +281,13 @@ namespace DalneTix
                         {
                             //BlowUpMine
                             BlowUpMine();
-                            bikas = false;
+                            isAlive = false;
                             break;
                            
                         }
                     }
 
-                    for (int i = 0; bikas && i < KniferEnemy.KniferEnemies.Count; i++)
+                    for (int i = 0; isAlive && i < KniferEnemy.KniferEnemies.Count; i++)
                     {
                         Vector2 tmpdist = Position - KniferEnemy.KniferEnemies[i].Position;
                         dist = tmpdist.Length();
@@ -309,7 +309,7 @@ namespace DalneTix
         //-------------------------------------------------
         public void BlowUpMine()
         {
-            Sprite2D newExplosion = new Sprite2D(Config.Grenade_Expode_anim, Config.Grenade_Expode_anim_layer, Position, Vector2.Zero, (float)rand.NextDouble() * MathHelper.Pi * 2, 0, 1, Color.White, AnimPlayMode.OnceAndKill);
+            Sprite2D newExplosion = new Sprite2D(Config.Grenade_Explode_anim, Config.Grenade_Explode_anim_layer, Position, Vector2.Zero, (float)rand.NextDouble() * MathHelper.Pi * 2, 0, 1, Color.White, AnimPlayMode.OnceAndKill);
             DrawSpriteFront.Add(newExplosion);
 
             GameSounds.Play_ExplodeBomb(); // explode sound

@@ -136,7 +136,7 @@ namespace DalneTix
                                 {
                                     // Saves the paused state so the yes/no overlay can return to
                                     // it.
-                                    currGame.LastGameSate = currGame.MainGameState;
+                                    currGame.LastGameState = currGame.MainGameState;
                                     ScreenYesNo.IsYesNo = true;
                                     ScreenYesNo.YesNoPos = new Vector2(Config.MainScreen_Width / 2 - Config.Win_YesNo.Texture.Width / 2 - 2,
                                         Config.MainScreen_Height / 2 - Config.Win_YesNo.Texture.Height / 2 + 80);
@@ -151,7 +151,7 @@ namespace DalneTix
                                     Config.Win_Options_Base.Y = 150;
                                     ScreenOptions.OptionsButtonsPos[0].Y = Config.Win_Options_Base.Y + Config.Win_Options_Button_Offset[0].Y;
                                     ScreenOptions.OptionsButtonsPos[1].Y = Config.Win_Options_Base.Y + Config.Win_Options_Button_Offset[1].Y;                                    
-                                    currGame.LastGameSate = currGame.MainGameState;
+                                    currGame.LastGameState = currGame.MainGameState;
                                     float tmpX = Config.Win_Options_Base.X + Config.Win_Options_Button_Offset[0].X;
                                     ScreenOptions.OptionsButtonsPos[0].X = tmpX + GameSounds.VolSfx * 1.94f;
                                     ScreenOptions.OptionsButtonsPos[1].X = tmpX + GameSounds.VolSound * 1.94f;

@@ -152,7 +152,7 @@ namespace DalneTix
                                     {
                                         currGame.MainGameState = GameState.SignIn;
                                         Game1.StartFlag = false;
-                                        Game1.StartSingIn = false;
+                                        Game1.StartSignIn = false;
                                     }
                                 }
                                 else
@@ -174,7 +174,7 @@ namespace DalneTix
                                 ScreenOptions.OptionsButtonsPos[0].Y = Config.Win_Options_Base.Y + Config.Win_Options_Button_Offset[0].Y;
                                 ScreenOptions.OptionsButtonsPos[1].Y = Config.Win_Options_Base.Y + Config.Win_Options_Button_Offset[1].Y;
 
-                                currGame.LastGameSate = currGame.MainGameState;
+                                currGame.LastGameState = currGame.MainGameState;
                                 float tmpX = Config.Win_Options_Base.X + Config.Win_Options_Button_Offset[0].X;
                                 // Slider knob X is the track start plus volume times 1.94, so
                                 // volume 100 gives an offset of 194 pixels.
@@ -209,7 +209,7 @@ namespace DalneTix
                                 GameSounds.Play_MenuOK();
                                 Config.Win_Begin_Text_Click_Counter[4] = 1;    
 
-                                currGame.LastGameSate = currGame.MainGameState;
+                                currGame.LastGameState = currGame.MainGameState;
                                 ScreenYesNo.IsYesNo = true;
                                 // The confirm box is centred, then moved 2 pixels left and 80
                                 // down.

@@ -105,7 +105,7 @@ namespace DalneTix
                 GameSounds.VolSfx = OldVolSfx;
                 GameSounds.VolSound = OldVolSound;
                 
-                currGame.MainGameState = currGame.LastGameSate;
+                currGame.MainGameState = currGame.LastGameState;
                 IsOptions = false;
             }
             else
@@ -197,13 +197,13 @@ namespace DalneTix
                             GameSounds.VolSfx = OldVolSfx;
                             GameSounds.VolSound = OldVolSound;
 
-                            currGame.MainGameState = currGame.LastGameSate;
+                            currGame.MainGameState = currGame.LastGameState;
                             IsOptions = false;
                             break;
                         case 5: // accept button
                             // Accept keeps the current values and saves the profile, except in
                             // trial mode.
-                            currGame.MainGameState = currGame.LastGameSate;
+                            currGame.MainGameState = currGame.LastGameState;
                             IsOptions = false;
                             if (!ScreenLevel.IsTrialMode) ManageXMLdata.SaveProfileData(currGame);
                             break;

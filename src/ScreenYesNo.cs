@@ -45,7 +45,7 @@ namespace DalneTix
             // Start or B closes the dialog as No, without calling YesNoProcess.
             if (currGame.lastGamePad.Buttons.Start == ButtonState.Released && currGame.currentGamePad.Buttons.Start == ButtonState.Pressed || currGame.lastGamePad.Buttons.B == ButtonState.Released && currGame.currentGamePad.Buttons.B == ButtonState.Pressed)
             {
-                currGame.MainGameState = currGame.LastGameSate;
+                currGame.MainGameState = currGame.LastGameState;
                 IsYesNo = false;
                 GameSounds.Play_MenuOK();
             }
@@ -65,11 +65,11 @@ namespace DalneTix
                 {
                     GameSounds.Play_MenuOK();
                     // On Yes, YesNoProcess must change the game state itself. Only No goes back to
-                    // LastGameSate.
+                    // LastGameState.
                     if (YesNoIndex == 0)
                         YesNoProcess();
                     else
-                        currGame.MainGameState = currGame.LastGameSate;
+                        currGame.MainGameState = currGame.LastGameState;
                     // The dialog flag is cleared after the delegate runs either way.
                     IsYesNo = false;
                 }

@@ -174,7 +174,7 @@ namespace DalneTix
         {
             for(int i=0;i<ExplodeOffsets.Length;i++)
             {
-                Sprite2D s=new Sprite2D(Config.Grenade_Expode_anim,Config.Grenade_Expode_anim_layer,
+                Sprite2D s=new Sprite2D(Config.Grenade_Explode_anim,Config.Grenade_Explode_anim_layer,
                     Position+ExplodeOffsets[i], Vector2.Zero, (float)rand.NextDouble() *
 		                   MathHelper.TwoPi, 0,1,Color.White,AnimPlayMode.OnceAndKill);
                 DrawSpriteFront.Add(s);
